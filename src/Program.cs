@@ -5,6 +5,17 @@ using Microsoft.Win32;
 
 namespace TalraLio
 {
+    // program start
+    public static class Program
+    {
+        [System.STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new TalraLio());
+        }
+    }
+
     /// <summary>
     /// Plain mutable record of one folder's conversion progress for the log; nothing checks that
     /// the saved count stays at or below the loaded count, so callers keep that relation.

@@ -1,9 +1,8 @@
 using System.IO;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Paravit;
+using MimeKitLite;
 using Aspose.Email.Storage.Pst;
-using Aspose.Email.Storage.Mbox;
 using Aspose.Email.Mapi;
 using System.Linq;
 using Aspose.Email;
@@ -271,8 +270,8 @@ namespace TalraLio
                         // collected so far; the test also fires on the last line of the stream, so
                         // the final message gets flushed there. That last line is never appended,
                         // because the branch ends in continue. A body line that itself starts with
-                        // "From" also splits the message at that point.
-                        if (s.StartsWith("From") || sr.EndOfStream)
+                        // "From " also splits the message at that point.
+                        if (s.StartsWith("From ") || sr.EndOfStream)
                         {
                             // Nothing has been collected before the first separator, so the first
                             // "From" line only starts collecting. Because the loop continues

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TalraLio.Tests
+{
+    // Drives the program's forms as a user would, on the test's thread: message boxes and other
+    // modal forms are answered by a WinForms timer, which ticks inside their modal loops.
+    static class Ui
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public static T Get<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        public static void Set(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, Any).SetValue(owner, value);
+        }
+
+        public static object Call(object owner, string name, params object[] args)
+        {
+            return owner.GetType().GetMethod(name, Any).Invoke(owner, args);
+        }
+
+        public static bool IsMessageBox(Form form)
+        {
+            return form.GetType().Name == "MessageBoxForm";
+        }
+
+        public static string MessageText(Form form)
+        {
+            return (string)form.GetType().GetField("msgbox_text", Any).GetValue(form);
+        }
+
+        // Runs action while a timer hands every open form that is not the caller's to onForm;
+        // onForm returns true once it has dealt with that form. Message boxes are closed and
+        // their texts returned, unless onForm deals with them first.
+        public static List<string> Answer(Action action, Func<Form, bool> onForm = null)
+        {
+            var texts = new List<string>();
+            var done = new HashSet<Form>();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (done.Contains(form) || !form.Visible)
+                    {
+                        continue;
+                    }
+                    if (onForm != null && onForm(form))
+                    {
+                        done.Add(form);
+                    }
+                    else if (IsMessageBox(form))
+                    {
+                        done.Add(form);
+                        texts.Add(MessageText(form));
+                        if (form.InvokeRequired)
+                        {
+                            form.BeginInvoke(new MethodInvoker(form.Close));
+                        }
+                        else
+                        {
+                            form.Close();
+                        }
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return texts;
+        }
+
+        // Pumps the message loop until the condition holds.
+        public static void Pump(Func<bool> until, int seconds = 120)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!until())
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(5);
+            }
+            Application.DoEvents();
+        }
+
+        // The texts of a list view's rows, column by column, as the view shows them.
+        public static List<string[]> Rows(ListView view)
+        {
+            var rows = new List<string[]>();
+            for (int i = 0; i < view.VirtualListSize; i++)
+            {
+                rows.Add(view.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(x => x.Text).ToArray());
+            }
+            return rows;
+        }
+    }
+}
