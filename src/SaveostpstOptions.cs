@@ -695,7 +695,7 @@ namespace TalraLio
         {
             try
             {
-                string[] subFolderList = subfolderPath.Split(Path.DirectorySeparatorChar);
+                string[] subFolderList = subfolderPath.Split('\\');
                 FolderInfo tempFolder = PstObj.RootFolder;
                 // The path from RetrieveFullPath is split on backslashes, so its first segment is
                 // matched against the root's direct children.
@@ -744,7 +744,7 @@ namespace TalraLio
         /// </summary>
         private string getOrCreateMailFolderPath(string subfolderPath,string msgcontainerclass)
         {
-            string[] subFolderList = subfolderPath.Split(Path.DirectorySeparatorChar);
+            string[] subFolderList = subfolderPath.Split('\\');
 
             // The source class is normalised by case-insensitive substring. Class values that are
             // empty or that match none of these stay as they are and are handled per segment
@@ -1794,10 +1794,12 @@ namespace TalraLio
         /// <summary>
         /// This is a case-insensitive substring test on the message or container class. Task,
         /// contact, activity and appointment classes are treated as non-mail, and everything else,
-        /// including an empty class, counts as mail.
+        /// including an empty class, counts as mail. A container class (IPF.*) is read as the
+        /// class of its items (IPM.*).
         /// </summary>
         private static bool isMailClass(string messageClass)
         {
+            messageClass = messageClass.ToLower().Replace("ipf.", "ipm.");
             return !messageClass.ToLower().Contains("ipm.task")
                 && !messageClass.ToLower().Contains("ipm.contact")
                 && !messageClass.ToLower().Contains("ipm.activity")

@@ -41,12 +41,15 @@ namespace TalraLio.Tests
             return (string)form.GetType().GetField("msgbox_text", Any).GetValue(form);
         }
 
-        // Runs action while a timer hands every open form that is not the caller's to onForm;
-        // onForm returns true once it has dealt with that form. Message boxes are closed and
-        // their texts returned, unless onForm deals with them first.
-        public static List<string> Answer(Action action, Func<Form, bool> onForm = null)
+        // The texts of the message boxes closed by the running Answer, in order.
+        public static List<string> Shown = new List<string>();
+
+        // Runs action, then pumps until the condition holds, while a timer hands every open form
+        // to onForm, which returns true once it has dealt with that form. Message boxes (of any
+        // thread) are closed and their texts returned, unless onForm deals with them first.
+        public static List<string> Answer(Action action, Func<Form, bool> onForm = null, Func<bool> until = null)
         {
-            var texts = new List<string>();
+            var texts = Shown = new List<string>();
             var done = new HashSet<Form>();
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -80,6 +83,10 @@ namespace TalraLio.Tests
             try
             {
                 action();
+                if (until != null)
+                {
+                    Pump(until);
+                }
             }
             finally
             {
