@@ -56,96 +56,111 @@ namespace TalraLio.Tests
         [Fact]
         public void ShowsTheListHandedInAndStartsAtTheTempPath()
         {
-            var list = List("/mail/one.pst", "/mail/two.mbox");
-            var dialog = Dialog(list);
+            Ui.Run(() =>
+            {
+                var list = List("/mail/one.pst", "/mail/two.mbox");
+                var dialog = Dialog(list);
 
-            Assert.Same(list, dialog.sourceFileListData);
-            Assert.Equal(2, Ui.Get<FastObjectListView>(dialog, "sourceFileListView").GetItemCount());
-            Assert.Equal(Path.GetTempPath(), dialog.EDBTempPath);
-            Assert.Equal(Path.GetTempPath(), Ui.Get<TextBox>(dialog, "tempPathTextBox").Text);
-            Assert.True(dialog.CancelProcess);
-            dialog.Close();
+                Assert.Same(list, dialog.sourceFileListData);
+                Assert.Equal(2, Ui.Get<FastObjectListView>(dialog, "sourceFileListView").GetItemCount());
+                Assert.Equal(Path.GetTempPath(), dialog.EDBTempPath);
+                Assert.Equal(Path.GetTempPath(), Ui.Get<TextBox>(dialog, "tempPathTextBox").Text);
+                Assert.True(dialog.CancelProcess);
+                dialog.Close();
+            });
         }
 
         [Fact]
         public void RemoveDropsOnlyTheSelectedEntry()
         {
-            var list = List("/mail/one.pst", "/mail/two.mbox", "/mail/three.pst");
-            var dialog = Dialog(list);
-            var view = Ui.Get<FastObjectListView>(dialog, "sourceFileListView");
+            Ui.Run(() =>
+            {
+                var list = List("/mail/one.pst", "/mail/two.mbox", "/mail/three.pst");
+                var dialog = Dialog(list);
+                var view = Ui.Get<FastObjectListView>(dialog, "sourceFileListView");
 
-            Click(dialog, "removeButton");
-            Assert.Equal(3, list.Count);
+                Click(dialog, "removeButton");
+                Assert.Equal(3, list.Count);
 
-            view.SelectedIndices.Add(1);
-            Click(dialog, "removeButton");
-            Assert.Equal(new[] { "/mail/one.pst", "/mail/three.pst" }, list.Select(s => s.FilePath));
-            Assert.Equal(2, view.GetItemCount());
-            dialog.Close();
+                view.SelectedIndices.Add(1);
+                Click(dialog, "removeButton");
+                Assert.Equal(new[] { "/mail/one.pst", "/mail/three.pst" }, list.Select(s => s.FilePath));
+                Assert.Equal(2, view.GetItemCount());
+                dialog.Close();
+            });
         }
 
         [Fact]
         public void RemoveAllEmptiesTheListInPlace()
         {
-            var list = List("/mail/one.pst", "/mail/two.mbox");
-            var dialog = Dialog(list);
+            Ui.Run(() =>
+            {
+                var list = List("/mail/one.pst", "/mail/two.mbox");
+                var dialog = Dialog(list);
 
-            Click(dialog, "removeAllButton");
+                Click(dialog, "removeAllButton");
 
-            Assert.Same(list, dialog.sourceFileListData);
-            Assert.Empty(list);
-            Assert.Equal(0, Ui.Get<FastObjectListView>(dialog, "sourceFileListView").GetItemCount());
-            dialog.Close();
+                Assert.Same(list, dialog.sourceFileListData);
+                Assert.Empty(list);
+                Assert.Equal(0, Ui.Get<FastObjectListView>(dialog, "sourceFileListView").GetItemCount());
+                dialog.Close();
+            });
         }
 
         [Fact]
         public void OkNeedsAnEntryThenHandsTheListToTheWindow()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                var window = Sample.Window(sample.Store("One"), sample.Store("Two"));
-                bool stayedOpen = false;
+                using (var sample = new Sample())
+                {
+                    var window = Sample.Window(sample.Store("One"), sample.Store("Two"));
+                    bool stayedOpen = false;
 
-                var shown = Open(window,
-                    d => Click(d, "removeAllButton"),
-                    d => Click(d, "okButton"),
-                    d =>
-                    {
-                        stayedOpen = d.Visible && d.CancelProcess;
-                        Click(d, "cancelButton");
-                    });
-                Assert.Single(shown);
-                Assert.True(stayedOpen);
+                    var shown = Open(window,
+                        d => Click(d, "removeAllButton"),
+                        d => Click(d, "okButton"),
+                        d =>
+                        {
+                            stayedOpen = d.Visible && d.CancelProcess;
+                            Click(d, "cancelButton");
+                        });
+                    Assert.Single(shown);
+                    Assert.True(stayedOpen);
 
-                Open(window,
-                    d =>
-                    {
-                        Ui.Get<FastObjectListView>(d, "sourceFileListView").SelectedIndices.Add(0);
-                        Click(d, "removeButton");
-                    },
-                    d => Click(d, "okButton"));
+                    Open(window,
+                        d =>
+                        {
+                            Ui.Get<FastObjectListView>(d, "sourceFileListView").SelectedIndices.Add(0);
+                            Click(d, "removeButton");
+                        },
+                        d => Click(d, "okButton"));
 
-                Assert.Equal(new[] { "Two" }, Tree(window));
-                Assert.Equal("Inbox", Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes[0].Nodes[0].Text);
-                Assert.Equal(new[] { "Two" }, window.sourceFileListData.Select(s => s.FileName));
-            }
+                    Assert.Equal(new[] { "Two" }, Tree(window));
+                    Assert.Equal("Inbox", Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes[0].Nodes[0].Text);
+                    Assert.Equal(new[] { "Two" }, window.sourceFileListData.Select(s => s.FileName));
+                }
+            });
         }
 
         [Fact]
         public void CancelOrClosingLeavesTheWindowAsItWas()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                var window = Sample.Window(sample.Store("One"), sample.Store("Two"));
-                List<sourceFileList> before = window.sourceFileListData;
+                using (var sample = new Sample())
+                {
+                    var window = Sample.Window(sample.Store("One"), sample.Store("Two"));
+                    List<sourceFileList> before = window.sourceFileListData;
 
-                Open(window, d => Click(d, "removeAllButton"), d => Click(d, "cancelButton"));
-                Open(window, d => Click(d, "removeAllButton"), d => d.Close());
+                    Open(window, d => Click(d, "removeAllButton"), d => Click(d, "cancelButton"));
+                    Open(window, d => Click(d, "removeAllButton"), d => d.Close());
 
-                Assert.Same(before, window.sourceFileListData);
-                Assert.Equal(2, before.Count);
-                Assert.Equal(new[] { "One", "Two" }, Tree(window));
-            }
+                    Assert.Same(before, window.sourceFileListData);
+                    Assert.Equal(2, before.Count);
+                    Assert.Equal(new[] { "One", "Two" }, Tree(window));
+                }
+            });
         }
     }
 }

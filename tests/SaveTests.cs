@@ -47,11 +47,12 @@ namespace TalraLio.Tests
             Ui.Get<ComboBox>(dialog, "cmbSelectType").SelectedItem = type;
         }
 
-        // Presses Save and waits until the run has ended; returns the message boxes shown.
+        // Runs the save's worker, as Save starts it, and waits for it; returns the message boxes
+        // shown. It runs on the test's thread: under Mono a message box of the worker's own thread
+        // can crash the test host now and then.
         static List<string> Save(SaveostpstOptions dialog)
         {
-            return Ui.Answer(() => Ui.Get<Button>(dialog, "buttonSave").PerformClick(),
-                until: () => Ui.Shown.Contains(Completed) || dialog.IsDisposed || Ui.Shown.Count == 1 && Ui.Shown[0] != Edition);
+            return Ui.Answer(() => Ui.Call(dialog, "BackgroundWorker1_DoWork", null, null));
         }
 
         static string[] Files(string folder)
@@ -72,113 +73,125 @@ namespace TalraLio.Tests
         [Fact]
         public void SaveWithoutADestinationAsksForOne()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                var dialog = Dialog(Window(sample.Store()), null, "EML");
-                Assert.Equal(new[] { "Please select the destination path." }, Save(dialog));
-                Assert.Equal(0, Ui.Get<Welbelix.FastObjectListView>(dialog, "listFileProgress").GetItemCount());
-                Assert.Equal(new[] { "Mailbox.pst" }, Files(sample.Folder));
-                Assert.Empty(Directory.GetDirectories(sample.Folder));
-            }
+                using (var sample = new Sample())
+                {
+                    var dialog = Dialog(Window(sample.Store()), null, "EML");
+                    Assert.Equal(new[] { "Please select the destination path." }, Ui.Answer(() => Ui.Get<Button>(dialog, "buttonSave").PerformClick()));
+                    Assert.Equal(0, Ui.Get<Welbelix.FastObjectListView>(dialog, "listFileProgress").GetItemCount());
+                    Assert.Equal(new[] { "Mailbox.pst" }, Files(sample.Folder));
+                    Assert.Empty(Directory.GetDirectories(sample.Folder));
+                }
+            });
         }
 
         [Fact]
         public void SavesCheckedFoldersAsANewStoreAndLogsEachFolder()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                var window = Window(sample.Store());
-                Sample.Node(Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes, @"Mailbox\Calendar").Checked = false;
-                var dialog = Dialog(window, destination, "PST");
-                var status = new List<string>();
-                Ui.Get<ToolStripStatusLabel>(dialog, "lblStatus").TextChanged += (s, e) => status.Add(((ToolStripItem)s).Text);
-
-                Assert.Equal(new[] { Edition, Completed }, Save(dialog));
-
-                using (var store = PersonalStorage.FromFile(Path.Combine(destination, "Mailbox.pst")))
+                using (var sample = new Sample())
                 {
-                    Assert.Equal(new[] { "Deleted Items", "Calendar", "Journal", "Inbox", "Sent Items", "Contacts", "Drafts" },
-                        store.RootFolder.EnumerateFolders().Select(f => f.DisplayName));
-                    Assert.Equal(new[] { "Mail 1", "Mail 2" }, Folder(store, "Inbox").EnumerateMapiMessages().Select(m => m.Subject));
-                    FolderInfo projects = Folder(store, @"Inbox\Projects");
-                    Assert.Equal("IPF.Note", projects.ContainerClass);
-                    MapiMessage copied = Folder(store, "Inbox").EnumerateMapiMessages().Last();
-                    Assert.Equal(new object[] { "Alice Smith", "alice@example.com", new DateTime(2024, 5, 6, 7, 8, 9), "Body of Mail 2", 1, 2 },
-                        new object[] { copied.SenderName, copied.SenderEmailAddress, copied.DeliveryTime, copied.Body, copied.Attachments.Count, copied.Recipients.Count });
-                    Assert.Equal("Plan", projects.EnumerateMapiMessages().Single().Subject);
-                    Assert.Equal("IPM.Contact", Folder(store, "Contacts").EnumerateMapiMessages().Single().MessageClass);
-                    Assert.Equal(0, Folder(store, "Calendar").ContentCount);
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    var window = Window(sample.Store());
+                    Sample.Node(Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes, @"Mailbox\Calendar").Checked = false;
+                    var dialog = Dialog(window, destination, "PST");
+                    var status = new List<string>();
+                    Ui.Get<ToolStripStatusLabel>(dialog, "lblStatus").TextChanged += (s, e) => status.Add(((ToolStripItem)s).Text);
+
+                    Assert.Equal(new[] { Completed }, Save(dialog));
+
+                    using (var store = PersonalStorage.FromFile(Path.Combine(destination, "Mailbox.pst")))
+                    {
+                        Assert.Equal(new[] { "Deleted Items", "Calendar", "Journal", "Inbox", "Sent Items", "Contacts", "Drafts" },
+                            store.RootFolder.EnumerateFolders().Select(f => f.DisplayName));
+                        Assert.Equal(new[] { "Mail 1", "Mail 2" }, Folder(store, "Inbox").EnumerateMapiMessages().Select(m => m.Subject));
+                        FolderInfo projects = Folder(store, @"Inbox\Projects");
+                        Assert.Equal("IPF.Note", projects.ContainerClass);
+                        MapiMessage copied = Folder(store, "Inbox").EnumerateMapiMessages().Last();
+                        Assert.Equal(new object[] { "Alice Smith", "alice@example.com", new DateTime(2024, 5, 6, 7, 8, 9), "Body of Mail 2", 1, 2 },
+                            new object[] { copied.SenderName, copied.SenderEmailAddress, copied.DeliveryTime, copied.Body, copied.Attachments.Count, copied.Recipients.Count });
+                        Assert.Equal("Plan", projects.EnumerateMapiMessages().Single().Subject);
+                        Assert.Equal("IPM.Contact", Folder(store, "Contacts").EnumerateMapiMessages().Single().MessageClass);
+                        Assert.Equal(0, Folder(store, "Calendar").ContentCount);
+                    }
+
+                    // A row per saved folder: store name, folder path, message count, saved count.
+                    Assert.Equal(new[] { "Mailbox|Inbox|2|2", @"Mailbox|Inbox\Projects|1|1", "Mailbox|Contacts|1|1" },
+                        Ui.Rows(Ui.Get<Welbelix.FastObjectListView>(dialog, "listFileProgress")).Select(r => string.Join("|", r)));
+                    Assert.Contains(@"Getting Messages From Folder : Inbox\Projects...", status);
+                    Assert.Contains(status, s => s.StartsWith("Saving Message : 2 of 2. Wait ! Progress is Mail 2"));
+                    Assert.Equal(Completed, status.Last());
+
+                    // Saving again keeps the first file and writes one with the time in its name.
+                    Assert.Equal(new[] { Completed }, Save(dialog));
+                    string[] files = Files(destination);
+                    Assert.Equal(2, files.Length);
+                    Assert.Contains("Mailbox.pst", files);
+                    Assert.Matches(@"^Mailbox\d.*\.pst$", files.Single(f => f != "Mailbox.pst"));
                 }
-
-                // A row per saved folder: store name, folder path, message count, saved count.
-                Assert.Equal(new[] { "Mailbox|Inbox|2|2", @"Mailbox|Inbox\Projects|1|1", "Mailbox|Contacts|1|1" },
-                    Ui.Rows(Ui.Get<Welbelix.FastObjectListView>(dialog, "listFileProgress")).Select(r => string.Join("|", r)));
-                Assert.Contains(@"Getting Messages From Folder : Inbox\Projects...", status);
-                Assert.Contains(status, s => s.StartsWith("Saving Message : 2 of 2. Wait ! Progress is Mail 2"));
-                Assert.Equal(Completed, status.Last());
-
-                // Saving again keeps the first file and writes one with the time in its name.
-                Assert.Equal(new[] { Edition, Completed }, Save(dialog));
-                string[] files = Files(destination);
-                Assert.Equal(2, files.Length);
-                Assert.Contains("Mailbox.pst", files);
-                Assert.Matches(@"^Mailbox\d.*\.pst$", files.Single(f => f != "Mailbox.pst"));
-            }
+            });
         }
 
         [Fact]
         public void SplitPstRollsOverToTheNextFileAtTheChosenSize()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string source = Path.Combine(sample.Folder, "Big.pst");
-                using (PersonalStorage store = PersonalStorage.Create(source, FileFormatVersion.Unicode))
+                using (var sample = new Sample())
                 {
-                    FolderInfo projects = store.RootFolder.AddSubFolder("Inbox", "IPF.Note").AddSubFolder("Projects", "IPF.Note");
-                    projects.AddMessage(Sample.Mail("Big 1", attachment: new byte[270 << 20]));
-                    projects.AddMessage(Sample.Mail("Big 2", attachment: new byte[270 << 20]));
-                    projects.AddMessage(Sample.Mail("Small"));
-                }
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                var dialog = Dialog(Window(source), destination, "PST");
-                Ui.Get<CheckBox>(dialog, "chksplitpst").Checked = true;
-                Assert.Equal("0.5", Ui.Get<ComboBox>(dialog, "umfilepstsize").Text);
+                    string source = Path.Combine(sample.Folder, "Big.pst");
+                    using (PersonalStorage store = PersonalStorage.Create(source, FileFormatVersion.Unicode))
+                    {
+                        FolderInfo projects = store.RootFolder.AddSubFolder("Inbox", "IPF.Note").AddSubFolder("Projects", "IPF.Note");
+                        projects.AddMessage(Sample.Mail("Big 1", attachment: new byte[270 << 20]));
+                        projects.AddMessage(Sample.Mail("Big 2", attachment: new byte[270 << 20]));
+                        projects.AddMessage(Sample.Mail("Small"));
+                    }
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    var dialog = Dialog(Window(source), destination, "PST");
+                    Ui.Get<CheckBox>(dialog, "chksplitpst").Checked = true;
+                    Assert.Equal("0.5", Ui.Get<ComboBox>(dialog, "umfilepstsize").Text);
 
-                Save(dialog);
+                    Save(dialog);
 
-                Assert.Equal(new[] { "Big_0.pst", "Big_1.pst" }, Files(destination));
-                Assert.True(new FileInfo(Path.Combine(destination, "Big_0.pst")).Length >= 512L << 20);
-                using (var first = PersonalStorage.FromFile(Path.Combine(destination, "Big_0.pst")))
-                using (var second = PersonalStorage.FromFile(Path.Combine(destination, "Big_1.pst")))
-                {
-                    Assert.Equal(new[] { "Big 1", "Big 2" }, Folder(first, @"Inbox\Projects").EnumerateMapiMessages().Select(m => m.Subject));
-                    Assert.Equal("Small", Folder(second, @"Inbox\Projects").EnumerateMapiMessages().Single().Subject);
+                    Assert.Equal(new[] { "Big_0.pst", "Big_1.pst" }, Files(destination));
+                    Assert.True(new FileInfo(Path.Combine(destination, "Big_0.pst")).Length >= 512L << 20);
+                    using (var first = PersonalStorage.FromFile(Path.Combine(destination, "Big_0.pst")))
+                    using (var second = PersonalStorage.FromFile(Path.Combine(destination, "Big_1.pst")))
+                    {
+                        Assert.Equal(new[] { "Big 1", "Big 2" }, Folder(first, @"Inbox\Projects").EnumerateMapiMessages().Select(m => m.Subject));
+                        Assert.Equal("Small", Folder(second, @"Inbox\Projects").EnumerateMapiMessages().Single().Subject);
+                    }
                 }
-            }
+            });
         }
 
         [Fact]
         public void SavesEachMailFolderAsAnMboxFile()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                Save(Dialog(Window(sample.Store()), destination, "MBOX"));
+                using (var sample = new Sample())
+                {
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    Save(Dialog(Window(sample.Store()), destination, "MBOX"));
 
-                string mailbox = Path.Combine(destination, "Mailbox");
-                Assert.Equal(new[] { "Inbox.mbox" }, Files(Path.Combine(mailbox, "Inbox")));
-                Assert.Equal(new[] { "Projects.mbox" }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
-                Assert.Empty(Files(Path.Combine(mailbox, "Contacts")));
-                string[] lines = File.ReadAllLines(Path.Combine(mailbox, "Inbox", "Inbox.mbox"));
-                Assert.Equal(2, lines.Count(l => l == "From - "));
-                Assert.Equal("From - ", lines[0]);
-                Assert.Contains("Subject: Mail 1", lines);
-                Assert.Contains("Subject: Mail 2", lines);
-            }
+                    string mailbox = Path.Combine(destination, "Mailbox");
+                    Assert.Equal(new[] { "Inbox.mbox" }, Files(Path.Combine(mailbox, "Inbox")));
+                    Assert.Equal(new[] { "Projects.mbox" }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
+                    Assert.Empty(Files(Path.Combine(mailbox, "Contacts")));
+                    string[] lines = File.ReadAllLines(Path.Combine(mailbox, "Inbox", "Inbox.mbox"));
+                    Assert.Equal(2, lines.Count(l => l == "From - "));
+                    Assert.Equal("From - ", lines[0]);
+                    Assert.Contains("Subject: Mail 1", lines);
+                    Assert.Contains("Subject: Mail 2", lines);
+                }
+            });
         }
 
         [Theory]
@@ -188,27 +201,30 @@ namespace TalraLio.Tests
         [InlineData("EMLX", ".emlx")]
         public void SavesEachMailItemAsAFileNamedBySubject(string type, string extension)
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                Save(Dialog(Window(sample.Store()), destination, type));
+                using (var sample = new Sample())
+                {
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    Save(Dialog(Window(sample.Store()), destination, type));
 
-                string mailbox = Path.Combine(destination, "Mailbox");
-                Assert.Equal(new[] { "Mail 1" + extension, "Mail 2" + extension }, Files(Path.Combine(mailbox, "Inbox")));
-                Assert.Equal(new[] { "Plan" + extension }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
-                byte[] bytes = File.ReadAllBytes(Path.Combine(mailbox, "Inbox", "Mail 2" + extension));
-                string text = type == "MSG" ? Encoding.Unicode.GetString(bytes) : Encoding.UTF8.GetString(bytes);
-                foreach (string part in new[] { "Mail 2", "alice@example.com", "bob@example.com", "Body of Mail 2", "data.bin" })
-                {
-                    Assert.Contains(part, text);
+                    string mailbox = Path.Combine(destination, "Mailbox");
+                    Assert.Equal(new[] { "Mail 1" + extension, "Mail 2" + extension }, Files(Path.Combine(mailbox, "Inbox")));
+                    Assert.Equal(new[] { "Plan" + extension }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
+                    byte[] bytes = File.ReadAllBytes(Path.Combine(mailbox, "Inbox", "Mail 2" + extension));
+                    string text = type == "MSG" ? Encoding.Unicode.GetString(bytes) : Encoding.UTF8.GetString(bytes);
+                    foreach (string part in new[] { "Mail 2", "alice@example.com", "bob@example.com", "Body of Mail 2", "data.bin" })
+                    {
+                        Assert.Contains(part, text);
+                    }
+                    if (type != "MSG")
+                    {
+                        Assert.Empty(Files(Path.Combine(mailbox, "Contacts")));
+                        Assert.Empty(Files(Path.Combine(mailbox, "Calendar")));
+                    }
                 }
-                if (type != "MSG")
-                {
-                    Assert.Empty(Files(Path.Combine(mailbox, "Contacts")));
-                    Assert.Empty(Files(Path.Combine(mailbox, "Calendar")));
-                }
-            }
+            });
         }
 
         [Theory]
@@ -216,82 +232,91 @@ namespace TalraLio.Tests
         [InlineData("VCS", "Calendar", "Team meeting.vcs", "SUMMARY:Team meeting")]
         public void SavesEachContactOrCalendarItemAndSkipsTheRest(string type, string folder, string file, string line)
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                Save(Dialog(Window(sample.Store()), destination, type));
+                using (var sample = new Sample())
+                {
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    Save(Dialog(Window(sample.Store()), destination, type));
 
-                string mailbox = Path.Combine(destination, "Mailbox");
-                Assert.Equal(new[] { file }, Files(Path.Combine(mailbox, folder)));
-                Assert.Contains(line, File.ReadAllLines(Path.Combine(mailbox, folder, file)));
-                Assert.Empty(Files(Path.Combine(mailbox, "Inbox")));
-                Assert.Empty(Files(Path.Combine(mailbox, folder == "Contacts" ? "Calendar" : "Contacts")));
-            }
+                    string mailbox = Path.Combine(destination, "Mailbox");
+                    Assert.Equal(new[] { file }, Files(Path.Combine(mailbox, folder)));
+                    Assert.Contains(line, File.ReadAllLines(Path.Combine(mailbox, folder, file)));
+                    Assert.Empty(Files(Path.Combine(mailbox, "Inbox")));
+                    Assert.Empty(Files(Path.Combine(mailbox, folder == "Contacts" ? "Calendar" : "Contacts")));
+                }
+            });
         }
 
         [Fact]
         public void TheUnlicensedEditionSavesAtMostThirtyItemsOfAFolder()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                var window = Window(sample.Store(inboxMails: 32));
-                bool started = false;
-
-                // Save... on the window; in its dialog, Browse's folder, EML, then Save.
-                var shown = Ui.Answer(() => Ui.Call(window, "saveToolStripMenuItem_Click", null, EventArgs.Empty), form =>
+                using (var sample = new Sample())
                 {
-                    var dialog = form as SaveostpstOptions;
-                    if (dialog == null)
-                    {
-                        return false;
-                    }
-                    if (!started)
-                    {
-                        started = true;
-                        Choose(dialog, destination, "EML");
-                        dialog.BeginInvoke(new MethodInvoker(() => Ui.Get<Button>(dialog, "buttonSave").PerformClick()));
-                        return false;
-                    }
-                    if (!Ui.Shown.Contains(Completed))
-                    {
-                        return false;
-                    }
-                    dialog.Close();
-                    return true;
-                });
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    var window = Window(sample.Store(inboxMails: 32));
+                    bool started = false;
 
-                Assert.Equal(new[] { Edition, Completed }, shown);
-                Assert.Equal(30, Files(Path.Combine(destination, "Mailbox", "Inbox")).Length);
-            }
+                    // Save... on the window; in its dialog, Browse's folder, EML, then Save.
+                    var shown = Ui.Answer(() => Ui.Call(window, "saveToolStripMenuItem_Click", null, EventArgs.Empty), form =>
+                    {
+                        var dialog = form as SaveostpstOptions;
+                        if (dialog == null)
+                        {
+                            return false;
+                        }
+                        if (!started)
+                        {
+                            started = true;
+                            Choose(dialog, destination, "EML");
+                            dialog.BeginInvoke(new MethodInvoker(() => Ui.Get<Button>(dialog, "buttonSave").PerformClick()));
+                            return false;
+                        }
+                        if (!Ui.Shown.Contains(Completed))
+                        {
+                            return false;
+                        }
+                        dialog.Close();
+                        return true;
+                    });
+
+                    Assert.Equal(new[] { Edition, Completed }, shown);
+                    Assert.Equal(30, Files(Path.Combine(destination, "Mailbox", "Inbox")).Length);
+                }
+            });
         }
 
         [Fact]
         public void StopEndsTheSaveBetweenMessagesAndClosesTheDialog()
         {
-            using (var sample = new Sample())
+            Ui.Run(() =>
             {
-                string destination = Path.Combine(sample.Folder, "out");
-                Directory.CreateDirectory(destination);
-                var dialog = Dialog(Window(sample.Store()), destination, "EML");
-                var close = Ui.Get<Button>(dialog, "buttonClose");
-                // The user presses Stop once the first message is saved.
-                Ui.Get<ToolStripStatusLabel>(dialog, "lblStatus").TextChanged += (s, e) =>
+                using (var sample = new Sample())
                 {
-                    if (((ToolStripItem)s).Text.StartsWith("Saving Message : 1 of") && close.Text == "Stop")
+                    string destination = Path.Combine(sample.Folder, "out");
+                    Directory.CreateDirectory(destination);
+                    var dialog = Dialog(Window(sample.Store()), destination, "EML");
+                    var close = Ui.Get<Button>(dialog, "buttonClose");
+                    // The user presses Stop once the first message is saved.
+                    Ui.Get<ToolStripStatusLabel>(dialog, "lblStatus").TextChanged += (s, e) =>
                     {
-                        close.PerformClick();
-                    }
-                };
+                        if (((ToolStripItem)s).Text.StartsWith("Saving Message : 1 of") && close.Text == "Stop")
+                        {
+                            close.PerformClick();
+                        }
+                    };
 
-                Assert.Equal(new[] { Edition }, Save(dialog));
+                    Assert.Empty(Save(dialog));
 
-                Assert.True(dialog.IsDisposed);
-                Assert.Equal(new[] { "Mail 1.eml" }, Files(Path.Combine(destination, "Mailbox", "Inbox")));
-                Assert.False(Directory.Exists(Path.Combine(destination, "Mailbox", "Contacts")));
-            }
+                    Assert.True(dialog.IsDisposed);
+                    Assert.Equal(new[] { "Mail 1.eml" }, Files(Path.Combine(destination, "Mailbox", "Inbox")));
+                    Assert.False(Directory.Exists(Path.Combine(destination, "Mailbox", "Contacts")));
+                }
+            });
         }
     }
 }

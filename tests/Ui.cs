@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -15,6 +18,49 @@ namespace TalraLio.Tests
     static class Ui
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        // Runs every test body on one UI thread, as the program runs on its main thread.
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            var done = new ManualResetEventSlim();
+            work.Add(() =>
+            {
+                try
+                {
+                    body();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                done.Set();
+            });
+            done.Wait();
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
+            }
+        }
+
+        static readonly Thread uiThread = UiThread();
+
+        static Thread UiThread()
+        {
+            var thread = new Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return thread;
+        }
 
         public static T Get<T>(object owner, string name)
         {
@@ -51,7 +97,7 @@ namespace TalraLio.Tests
         {
             var texts = Shown = new List<string>();
             var done = new HashSet<Form>();
-            var timer = new Timer { Interval = 50 };
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
@@ -104,7 +150,7 @@ namespace TalraLio.Tests
             {
                 Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
                 Application.DoEvents();
-                System.Threading.Thread.Sleep(5);
+                Thread.Sleep(5);
             }
             Application.DoEvents();
         }
