@@ -19,6 +19,14 @@ namespace TalraLio.Tests
             Directory.CreateDirectory(Folder);
         }
 
+        // The destination folder that Browse picks.
+        public string Destination()
+        {
+            string path = Path.Combine(Folder, "out");
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
         public static MapiMessage Mail(string subject, string messageClass = "IPM.Note", byte[] attachment = null)
         {
             var message = new MapiMessage();

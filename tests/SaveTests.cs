@@ -93,8 +93,7 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     var window = Window(sample.Store());
                     Sample.Node(Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes, @"Mailbox\Calendar").Checked = false;
                     var dialog = Dialog(window, destination, "PST");
@@ -150,8 +149,7 @@ namespace TalraLio.Tests
                         projects.AddMessage(Sample.Mail("Big 2", attachment: new byte[270 << 20]));
                         projects.AddMessage(Sample.Mail("Small"));
                     }
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     var dialog = Dialog(Window(source), destination, "PST");
                     Ui.Get<CheckBox>(dialog, "chksplitpst").Checked = true;
                     Assert.Equal("0.5", Ui.Get<ComboBox>(dialog, "umfilepstsize").Text);
@@ -177,8 +175,7 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     Save(Dialog(Window(sample.Store()), destination, "MBOX"));
 
                     string mailbox = Path.Combine(destination, "Mailbox");
@@ -205,8 +202,7 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     Save(Dialog(Window(sample.Store()), destination, type));
 
                     string mailbox = Path.Combine(destination, "Mailbox");
@@ -236,8 +232,7 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     Save(Dialog(Window(sample.Store()), destination, type));
 
                     string mailbox = Path.Combine(destination, "Mailbox");
@@ -256,8 +251,7 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     var window = Window(sample.Store(inboxMails: 32));
                     bool started = false;
 
@@ -297,8 +291,7 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = Path.Combine(sample.Folder, "out");
-                    Directory.CreateDirectory(destination);
+                    string destination = sample.Destination();
                     var dialog = Dialog(Window(sample.Store()), destination, "EML");
                     var close = Ui.Get<Button>(dialog, "buttonClose");
                     // The user presses Stop once the first message is saved.

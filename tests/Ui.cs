@@ -98,8 +98,15 @@ namespace TalraLio.Tests
             var texts = Shown = new List<string>();
             var done = new HashSet<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            var watch = Stopwatch.StartNew();
             timer.Tick += (s, e) =>
             {
+                if (watch.Elapsed.TotalSeconds > 60)
+                {
+                    // A form that never closes fails the test instead of hanging it.
+                    texts.Add("timed out");
+                    Application.OpenForms.Cast<Form>().ToList().ForEach(form => form.Close());
+                }
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (done.Contains(form) || !form.Visible)
