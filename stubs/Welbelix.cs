@@ -72,17 +72,18 @@ namespace Welbelix
             UpdateRows();
         }
 
+        // The selection is cleared while its rows still exist: Mono fetches the selected rows to clear it.
         public void ClearObjects()
         {
-            objects.Clear();
             SelectedIndices.Clear();
+            objects.Clear();
             UpdateRows();
         }
 
         public void RemoveObject(object modelObject)
         {
-            objects.Remove(modelObject);
             SelectedIndices.Clear();
+            objects.Remove(modelObject);
             UpdateRows();
         }
 

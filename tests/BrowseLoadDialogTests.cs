@@ -82,10 +82,10 @@ namespace TalraLio.Tests
                 Click(dialog, "removeButton");
                 Assert.Equal(3, list.Count);
 
-                view.SelectedIndices.Add(1);
+                view.SelectedIndices.Add(2);
                 Click(dialog, "removeButton");
-                Assert.Equal(new[] { "/mail/one.pst", "/mail/three.pst" }, list.Select(s => s.FilePath));
-                Assert.Equal(2, view.GetItemCount());
+                Assert.Equal(new[] { "/mail/one.pst", "/mail/two.mbox" }, list.Select(s => s.FilePath));
+                Assert.Equal(2, Ui.Rows(view).Count);
                 dialog.Close();
             });
         }
@@ -97,12 +97,14 @@ namespace TalraLio.Tests
             {
                 var list = List("/mail/one.pst", "/mail/two.mbox");
                 var dialog = Dialog(list);
+                var view = Ui.Get<FastObjectListView>(dialog, "sourceFileListView");
+                view.SelectedIndices.Add(1);
 
                 Click(dialog, "removeAllButton");
 
                 Assert.Same(list, dialog.sourceFileListData);
                 Assert.Empty(list);
-                Assert.Equal(0, Ui.Get<FastObjectListView>(dialog, "sourceFileListView").GetItemCount());
+                Assert.Empty(Ui.Rows(view));
                 dialog.Close();
             });
         }

@@ -61,7 +61,8 @@ namespace TalraLio.Tests
                     Assert.StartsWith("Reading 2/2 of Message:Mail 2", Ui.Get<Label>(window, "pC0dSBDHT4").Text);
                     Assert.Equal(2, window.sourceFileListData[0].FolderList[0].MessageHeaderList.Count);
 
-                    // Another folder replaces the list.
+                    // Another folder replaces the list, also while a message row is selected.
+                    list.SelectedIndices.Add(1);
                     tree.SelectedNode = Sample.Node(tree.Nodes, @"Mailbox\Inbox\Projects");
                     Ui.Pump(() => !worker.IsBusy);
                     Assert.Equal("Plan", Ui.Rows(list).Single()[4]);
