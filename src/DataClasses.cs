@@ -141,6 +141,10 @@ namespace TalraLio
     // mailbox folder tree
     public class ExMailBoxFolderTreeClass
     {
+        private TreeNode treeNode;
+
+        // tree node
+        public TreeNode TreeNode { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return this.treeNode; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { this.treeNode = value; } }
     }
 
     // mailbox details

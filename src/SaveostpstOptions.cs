@@ -1808,13 +1808,27 @@ namespace TalraLio
         }
 
         /// <summary>
-        /// Only backslash, slash, hash and colon are removed. Other characters that Windows forbids
-        /// in file names, such as * ? " &lt; &gt; |, are left in place. Two items whose cleaned
-        /// subjects are equal map to the same output path.
+        /// The hash and every character that Windows forbids in file names (\ / : * ? " &lt; &gt; |)
+        /// are removed. Two items whose cleaned subjects are equal still map to the same name;
+        /// getUniqueFilePath keeps them apart.
         /// </summary>
         private static string getValidFileName(string name)
         {
-            return name.Replace(@"\", "").Replace("/", "").Replace("#", "").Replace(":", "");
+            return new string(name.Where(c => "\\/#:*?\"<>|".IndexOf(c) < 0).ToArray());
+        }
+
+        /// <summary>
+        /// This returns destinationPath\name plus extension, or, where that file exists already, the
+        /// first free name of the form "name (2)", so an item never overwrites an earlier one.
+        /// </summary>
+        private static string getUniqueFilePath(string destinationPath, string name, string extension)
+        {
+            string filePath = destinationPath + @"\" + name + extension;
+            for (int n = 2; File.Exists(filePath); n++)
+            {
+                filePath = destinationPath + @"\" + name + " (" + n + ")" + extension;
+            }
+            return filePath;
         }
 
         private void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
@@ -2134,13 +2148,13 @@ namespace TalraLio
                                                 {
                                                     progbarSaveAt.Invoke(new MethodInvoker(delegate
                                                     {
-                                                        lblleft.Text = "Getting Messages From Folder : ";
+                                                        lblStatus.Text = "Getting Messages From Folder : ";
                                                         lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
                                                     }));
                                                 }
                                                 else
                                                 {
-                                                    lblleft.Text = "Getting Messages From Folder : ";
+                                                    lblStatus.Text = "Getting Messages From Folder : ";
                                                     lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
                                                 }
 
@@ -2155,7 +2169,7 @@ namespace TalraLio
                                                     progbarSaveAt.Invoke(new MethodInvoker(delegate
                                                     {
                                                         progbarSaveAt.Maximum = messageInfoCollection.Count + 1;
-                                                        lblleft.Text = "Getting Messages From Folder : ";
+                                                        lblStatus.Text = "Getting Messages From Folder : ";
                                                         lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
                                                         addLogToList();
                                                     }));
@@ -2204,7 +2218,7 @@ namespace TalraLio
                                                                 {
                                                                     MapiContact contactMsg = new MapiContact();
                                                                     contactMsg = (MapiContact)msg.ToMapiMessageItem();
-                                                                    contactMsg.Save(destinationPath + @"\" + destfilename + ".vcf", ContactSaveFormat.VCard);
+                                                                    contactMsg.Save(getUniqueFilePath(destinationPath, destfilename, ".vcf"), ContactSaveFormat.VCard);
                                                                 }
                                                                 catch
                                                                 {
@@ -2219,7 +2233,7 @@ namespace TalraLio
                                                                     eventMsg = (MapiCalendar)msg.ToMapiMessageItem();
                                                                     // The ".vcs" files are written with the iCalendar
                                                                     // save format.
-                                                                    eventMsg.Save(destinationPath + @"\" + destfilename + ".vcs", Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
+                                                                    eventMsg.Save(getUniqueFilePath(destinationPath, destfilename, ".vcs"), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
                                                                 }
                                                                 catch
                                                                 {
@@ -2230,7 +2244,7 @@ namespace TalraLio
                                                             {
                                                                 try
                                                                 {
-                                                                    msg.Save(destinationPath + @"\" + destfilename + ".msg");
+                                                                    msg.Save(getUniqueFilePath(destinationPath, destfilename, ".msg"));
                                                                 }
                                                                 catch
                                                                 {
@@ -2351,7 +2365,7 @@ namespace TalraLio
                                                                 // Remove Invalid Chars
                                                                 string destfilename = getValidFileName(msg.Subject);
 
-                                                                msg.Save(destinationPath + @"\" + destfilename + ".eml", Aspose.Email.SaveOptions.DefaultEml);
+                                                                msg.Save(getUniqueFilePath(destinationPath, destfilename, ".eml"), Aspose.Email.SaveOptions.DefaultEml);
                                                             }
 
                                                             updateSavingProgress(msg, i, counter1);
@@ -2393,7 +2407,8 @@ namespace TalraLio
                                             FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
 
                                             var destinationPath = destinationFolder + @"\" + DestinationStoreName + @"\" + getFolderPath(folderinfo.RetrieveFullPath().ToString());
-                                            destinationPath = destinationPath.Replace(":", "");
+                                            // Colons are removed after the chosen folder only, so a drive letter keeps its colon.
+                                            destinationPath = destinationFolder + destinationPath.Substring(destinationFolder.Length).Replace(":", "");
 
                                             svlog = new savingLogProgress();
                                             svlog.mailbox_name = DestinationStoreName;
@@ -2486,12 +2501,14 @@ namespace TalraLio
                                                                             // Each copied message is preceded by a "From - "
                                                                             // separator line and followed by a newline, which is
                                                                             // how the mbox format marks where one message ends
-                                                                            // and the next begins.
+                                                                            // and the next begins. A line of the message that
+                                                                            // starts with "From " is written as ">From ", so
+                                                                            // that it is not read as such a separator.
                                                                             string text = "From - ";
                                                                             string path = filemsgpath;
 
                                                                             StreamReader ssr = new StreamReader(path);
-                                                                            string converttxt = ssr.ReadToEnd();
+                                                                            string converttxt = Regex.Replace(ssr.ReadToEnd(), "^From ", ">From ", RegexOptions.Multiline);
                                                                             ssr.Close();
 
                                                                             SourceStreamWriter.Write(text);
@@ -2618,7 +2635,7 @@ namespace TalraLio
                                                             {
                                                                 string destfilename = getValidFileName(msg.Subject);
 
-                                                                msg.Save(destinationPath + @"\" + destfilename + ".emlx", Aspose.Email.SaveOptions.CreateSaveOptions(Aspose.Email.MailMessageSaveType.EmlxFormat));
+                                                                msg.Save(getUniqueFilePath(destinationPath, destfilename, ".emlx"), Aspose.Email.SaveOptions.CreateSaveOptions(Aspose.Email.MailMessageSaveType.EmlxFormat));
                                                             }
 
                                                             updateSavingProgress(msg, i, counter1);
@@ -2675,14 +2692,14 @@ namespace TalraLio
                                                 {
                                                     progbarSaveAt.Invoke(new MethodInvoker(delegate
                                                     {
-                                                        lblleft.Text = "Getting Messages From Folder : ";
+                                                        lblStatus.Text = "Getting Messages From Folder : ";
                                                         lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
                                                         addLogToList();
                                                     }));
                                                 }
                                                 else
                                                 {
-                                                    lblleft.Text = "Getting Messages From Folder : ";
+                                                    lblStatus.Text = "Getting Messages From Folder : ";
                                                     lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
                                                     addLogToList();
                                                 }
@@ -2694,14 +2711,14 @@ namespace TalraLio
                                                     progbarSaveAt.Invoke(new MethodInvoker(delegate
                                                     {
                                                         progbarSaveAt.Maximum = messageInfoCollection.Count + 1;
+                                                        lblStatus.Text = "Getting Messages From Folder : ";
                                                         lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
-                                                        lblleft.Text = "Getting Messages From Folder : ";
                                                     }));
                                                 }
                                                 else
                                                 {
                                                     progbarSaveAt.Maximum = messageInfoCollection.Count + 1;
-                                                    lblleft.Text = "Getting Messages From Folder : ";
+                                                    lblStatus.Text = "Getting Messages From Folder : ";
                                                     lblStatus.Text = "Getting Messages From Folder : " + folderinfo.RetrieveFullPath().ToString() + "...";
                                                 }
 
@@ -2728,7 +2745,7 @@ namespace TalraLio
                                                             {
                                                                 string destfilename = getValidFileName(msg.Subject);
 
-                                                                msg.Save(destinationPath + @"\" + destfilename + ".html", Aspose.Email.SaveOptions.DefaultHtml);
+                                                                msg.Save(getUniqueFilePath(destinationPath, destfilename, ".html"), Aspose.Email.SaveOptions.DefaultHtml);
                                                             }
 
                                                             updateSavingProgress(msg, i, counter1);
@@ -2773,6 +2790,12 @@ namespace TalraLio
                     {
                         
                     }
+                }
+
+                // A stop request also ends the run before the next source file.
+                if (checkExistAllFolder == true)
+                {
+                    break;
                 }
             }
 
@@ -2946,11 +2969,11 @@ namespace TalraLio
         {
             if (chksplitpst.Checked)
             {
-                groupChksplitpst.Enabled = true;
+                umfilepstsize.Enabled = true;
             }
             else
             {
-                groupChksplitpst.Enabled = false;
+                umfilepstsize.Enabled = false;
             }
         }
     }

@@ -247,7 +247,8 @@ namespace TalraLio
                     // If the path is not a directory, it is read as one mbox text file and split
                     // into messages.
                     string fileName = currfolder.TreeNode.FullPath;
-                    StreamReader sr = File.OpenText(fileName);
+                    // The reader is disposed when this block is left, also after an error.
+                    using StreamReader sr = File.OpenText(fileName);
                     string s;
                     bool firstline = true;
 
@@ -268,8 +269,8 @@ namespace TalraLio
                         s = sr.ReadLine();
                         // The line that starts a new message is a trigger to flush the one
                         // collected so far; the test also fires on the last line of the stream, so
-                        // the final message gets flushed there. That last line is never appended,
-                        // because the branch ends in continue. A body line that itself starts with
+                        // the final message gets flushed there, with that last line appended first
+                        // unless it starts a new message. A body line that itself starts with
                         // "From " also splits the message at that point.
                         if (s.StartsWith("From ") || sr.EndOfStream)
                         {
@@ -279,6 +280,10 @@ namespace TalraLio
                             // in the message text.
                             if (!firstline)
                             {
+                                if (!s.StartsWith("From "))
+                                {
+                                    buildingmessagrString.AppendLine(s);
+                                }
                                 var tempstring = buildingmessagrString.ToString();
                                 // The counter is formatted in scientific notation to build a file
                                 // name, for example 0 gives "0E+0" and 12 gives "1.2E+1". Names
@@ -745,11 +750,11 @@ namespace TalraLio
         ExMailBoxFolderTreeClass getFolderInfo(TreeNode mnode)
         {
             var messageHeaderLIst = new ExMailBoxFolderTreeClass();
-            // The condition depends only on the selected node and not on the loop item. When mnode
-            // is selected, the first entry is returned; otherwise a new, empty object is returned.
+            // The entry whose tree node is mnode is returned; when there is none, a new, empty
+            // object is returned.
             foreach (ExMailBoxFolderTreeClass msgHeaderList in rF6FLwJFl3)
             {
-                if (wLkdI3EMGm.SelectedNode == mnode)
+                if (msgHeaderList.TreeNode == mnode)
                 {
                     messageHeaderLIst = msgHeaderList;
                     break;

@@ -70,6 +70,17 @@ namespace TalraLio.Tests
             return folder;
         }
 
+        static void Add(string store, string folder, params MapiMessage[] messages)
+        {
+            using (var pst = PersonalStorage.FromFile(store, true))
+            {
+                foreach (MapiMessage message in messages)
+                {
+                    Folder(pst, folder).AddMessage(message);
+                }
+            }
+        }
+
         [Fact]
         public void SaveWithoutADestinationAsksForOne()
         {
@@ -175,18 +186,26 @@ namespace TalraLio.Tests
             {
                 using (var sample = new Sample())
                 {
-                    string destination = sample.Destination();
-                    Save(Dialog(Window(sample.Store()), destination, "MBOX"));
+                    // A colon in the chosen folder, as after a drive letter, stays.
+                    string destination = Path.Combine(sample.Folder, "D:out");
+                    string store = sample.Store();
+                    MapiMessage quoting = Sample.Mail("Mail 3");
+                    quoting.SetBodyContent("Hello\r\nFrom here on, a body line\r\n", BodyContentType.PlainText);
+                    Add(store, "Inbox", quoting);
+                    Save(Dialog(Window(store), destination, "MBOX"));
 
                     string mailbox = Path.Combine(destination, "Mailbox");
                     Assert.Equal(new[] { "Inbox.mbox" }, Files(Path.Combine(mailbox, "Inbox")));
                     Assert.Equal(new[] { "Projects.mbox" }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
                     Assert.Empty(Files(Path.Combine(mailbox, "Contacts")));
                     string[] lines = File.ReadAllLines(Path.Combine(mailbox, "Inbox", "Inbox.mbox"));
-                    Assert.Equal(2, lines.Count(l => l == "From - "));
+                    Assert.Equal(3, lines.Count(l => l == "From - "));
                     Assert.Equal("From - ", lines[0]);
                     Assert.Contains("Subject: Mail 1", lines);
                     Assert.Contains("Subject: Mail 2", lines);
+                    // A body line that starts with "From " is quoted, so it starts no message.
+                    Assert.Contains(">From here on, a body line", lines);
+                    Assert.Equal(3, lines.Count(l => l.StartsWith("From ")));
                 }
             });
         }
@@ -203,11 +222,15 @@ namespace TalraLio.Tests
                 using (var sample = new Sample())
                 {
                     string destination = sample.Destination();
-                    Save(Dialog(Window(sample.Store()), destination, type));
+                    string store = sample.Store();
+                    Add(store, @"Inbox\Projects", Sample.Mail("Plan"), Sample.Mail("Why? \"Now\" <a|b*c>"));
+                    Save(Dialog(Window(store), destination, type));
 
                     string mailbox = Path.Combine(destination, "Mailbox");
                     Assert.Equal(new[] { "Mail 1" + extension, "Mail 2" + extension }, Files(Path.Combine(mailbox, "Inbox")));
-                    Assert.Equal(new[] { "Plan" + extension }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
+                    // A second item of the same subject gets its own file; characters that file
+                    // names can't hold are dropped.
+                    Assert.Equal(new[] { "Plan (2)" + extension, "Plan" + extension, "Why Now abc" + extension }, Files(Path.Combine(mailbox, "Inbox", "Projects")));
                     byte[] bytes = File.ReadAllBytes(Path.Combine(mailbox, "Inbox", "Mail 2" + extension));
                     string text = type == "MSG" ? Encoding.Unicode.GetString(bytes) : Encoding.UTF8.GetString(bytes);
                     foreach (string part in new[] { "Mail 2", "alice@example.com", "bob@example.com", "Body of Mail 2", "data.bin" })
@@ -292,7 +315,12 @@ namespace TalraLio.Tests
                 using (var sample = new Sample())
                 {
                     string destination = sample.Destination();
-                    var dialog = Dialog(Window(sample.Store()), destination, "EML");
+                    var window = Sample.Window(sample.Store(), sample.Store("Second"));
+                    foreach (TreeNode node in Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes)
+                    {
+                        node.Checked = true;
+                    }
+                    var dialog = Dialog(window, destination, "EML");
                     var close = Ui.Get<Button>(dialog, "buttonClose");
                     // The user presses Stop once the first message is saved.
                     Ui.Get<ToolStripStatusLabel>(dialog, "lblStatus").TextChanged += (s, e) =>
@@ -308,6 +336,8 @@ namespace TalraLio.Tests
                     Assert.True(dialog.IsDisposed);
                     Assert.Equal(new[] { "Mail 1.eml" }, Files(Path.Combine(destination, "Mailbox", "Inbox")));
                     Assert.False(Directory.Exists(Path.Combine(destination, "Mailbox", "Contacts")));
+                    // The source queued after it is not opened.
+                    Assert.False(Directory.Exists(Path.Combine(destination, "Second")));
                 }
             });
         }
