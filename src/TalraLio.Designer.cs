@@ -16,8 +16,8 @@ namespace TalraLio
         private ToolStripMenuItem openToolStripMenuItem;
         private ToolStripMenuItem saveToolStripMenuItem;
         private SplitContainer splitContainer1;
-        private TreeView wLkdI3EMGm;
-        private Welbelix.FastObjectListView BC7dTAYBOX;
+        private TreeView treeViewPST;
+        private Welbelix.FastObjectListView messageListView;
         private Welbelix.OLVColumn colFrom;
         private Welbelix.OLVColumn colTo;
         private Welbelix.OLVColumn colCc;
@@ -26,27 +26,27 @@ namespace TalraLio
         private Welbelix.OLVColumn colDate;
         private Welbelix.OLVColumn colAttachment;
         private Welbelix.OLVColumn colType;
-        private Panel KYbd8fatsN;
-        private ProgressBar MdUduK8ok7;
-        private Label pC0dSBDHT4;
-        private Label LPNdPp1rg3;
-        private Button JTRdf0k3Uf;
-        private ListView ObFd4SasL1;
-        private ImageList BpwFiCj88s;
-        private ImageList yuFFHYWpcY;
+        private Panel statusPanel;
+        private ProgressBar progressBar;
+        private Label statusLabel;
+        private Label progressLabel;
+        private Button stopButton;
+        private ListView iconListView;
+        private ImageList smallImageList;
+        private ImageList largeImageList;
         private BackgroundWorker backgroundWorker5;
-        private IconListManager D7NF2PVhOQ;
+        private IconListManager iconListManager;
 
-        private clsFolderList cDZFbmhtBI;
-        private string vWKFoT45sr;
-        private PersonalStorage EZ2FjUtMTW;
-        private List<MapiMessage> JmyFZl8hjv = new List<MapiMessage>();
+        private clsFolderList currentFolder;
+        private string pstFilePath;
+        private PersonalStorage personalStorage;
+        private List<MapiMessage> tempMessageList = new List<MapiMessage>();
         private List<ExMailHeaderClass> tempMessageHeaderList = new List<ExMailHeaderClass>();
-        private List<Mime> TSjFpdbiwD = new List<Mime>();
-        private List<clsMessageHeader> hFcFrF8N36 = new List<clsMessageHeader>();
-        private List<ExMailBoxFolderTreeClass> rF6FLwJFl3 = new List<ExMailBoxFolderTreeClass>();
-        private bool PeOFsAgoEw;
-        private TalraLio DfAFllTayw;
+        private List<Mime> tempMboxMessageList = new List<Mime>();
+        private List<clsMessageHeader> tempMboxMessageHeaderList = new List<clsMessageHeader>();
+        private List<ExMailBoxFolderTreeClass> mailboxFolderTreeList = new List<ExMailBoxFolderTreeClass>();
+        private bool stopReading;
+        private TalraLio mainWindow;
 
         private List<sourceFileList> sourceFiles = new List<sourceFileList>();
 
@@ -68,7 +68,7 @@ namespace TalraLio
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PopulateTreeMenu()
         {
-            wLkdI3EMGm.Nodes.Clear();
+            treeViewPST.Nodes.Clear();
             foreach (sourceFileList source in sourceFileListData)
             {
                 source.FolderList = new List<clsFolderList>();
@@ -76,7 +76,7 @@ namespace TalraLio
                 {
                     using (PersonalStorage storage = PersonalStorage.FromFile(source.FilePath))
                     {
-                        TreeNode root = wLkdI3EMGm.Nodes.Add(source.FileName);
+                        TreeNode root = treeViewPST.Nodes.Add(source.FileName);
                         AddFolderNodes(storage.RootFolder, root.Nodes, source.FolderList);
                     }
                 }
@@ -85,7 +85,7 @@ namespace TalraLio
                     // A source that is no store is an mbox file or a folder of message files. Its
                     // node shows the full path, which is what clsMboxMailReadData reads.
                     clsFolderList folder = new clsFolderList();
-                    folder.TreeNode = wLkdI3EMGm.Nodes.Add(source.FilePath);
+                    folder.TreeNode = treeViewPST.Nodes.Add(source.FilePath);
                     source.FolderList.Add(folder);
                 }
             }
@@ -107,7 +107,7 @@ namespace TalraLio
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ListMessageToTreeView()
         {
-            if (wLkdI3EMGm.SelectedNode == null || backgroundWorker5.IsBusy)
+            if (treeViewPST.SelectedNode == null || backgroundWorker5.IsBusy)
             {
                 return;
             }
@@ -115,20 +115,20 @@ namespace TalraLio
             {
                 foreach (clsFolderList folder in source.FolderList)
                 {
-                    if (folder.TreeNode != wLkdI3EMGm.SelectedNode)
+                    if (folder.TreeNode != treeViewPST.SelectedNode)
                     {
                         continue;
                     }
-                    JmyFZl8hjv = new List<MapiMessage>();
+                    tempMessageList = new List<MapiMessage>();
                     tempMessageHeaderList = new List<ExMailHeaderClass>();
-                    TSjFpdbiwD = new List<Mime>();
-                    hFcFrF8N36 = new List<clsMessageHeader>();
-                    BC7dTAYBOX.ClearObjects();
-                    cDZFbmhtBI = folder;
+                    tempMboxMessageList = new List<Mime>();
+                    tempMboxMessageHeaderList = new List<clsMessageHeader>();
+                    messageListView.ClearObjects();
+                    currentFolder = folder;
                     if (folder.folderInfo != null)
                     {
-                        vWKFoT45sr = source.FilePath;
-                        PeOFsAgoEw = false;
+                        pstFilePath = source.FilePath;
+                        stopReading = false;
                         backgroundWorker5.RunWorkerAsync();
                     }
                     else
@@ -147,15 +147,15 @@ namespace TalraLio
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void wLkdI3EMGm_AfterSelect(object sender, TreeViewEventArgs e)
+        private void treeViewPST_AfterSelect(object sender, TreeViewEventArgs e)
         {
             ListMessageToTreeView();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void JTRdf0k3Uf_Click(object sender, EventArgs e)
+        private void stopButton_Click(object sender, EventArgs e)
         {
-            PeOFsAgoEw = true;
+            stopReading = true;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -206,8 +206,8 @@ namespace TalraLio
             this.openToolStripMenuItem = new ToolStripMenuItem();
             this.saveToolStripMenuItem = new ToolStripMenuItem();
             this.splitContainer1 = new SplitContainer();
-            this.wLkdI3EMGm = new TreeView();
-            this.BC7dTAYBOX = new Welbelix.FastObjectListView();
+            this.treeViewPST = new TreeView();
+            this.messageListView = new Welbelix.FastObjectListView();
             this.colFrom = new Welbelix.OLVColumn();
             this.colTo = new Welbelix.OLVColumn();
             this.colCc = new Welbelix.OLVColumn();
@@ -216,21 +216,21 @@ namespace TalraLio
             this.colDate = new Welbelix.OLVColumn();
             this.colAttachment = new Welbelix.OLVColumn();
             this.colType = new Welbelix.OLVColumn();
-            this.KYbd8fatsN = new Panel();
-            this.MdUduK8ok7 = new ProgressBar();
-            this.pC0dSBDHT4 = new Label();
-            this.LPNdPp1rg3 = new Label();
-            this.JTRdf0k3Uf = new Button();
-            this.ObFd4SasL1 = new ListView();
-            this.BpwFiCj88s = new ImageList(this.components);
-            this.yuFFHYWpcY = new ImageList(this.components);
+            this.statusPanel = new Panel();
+            this.progressBar = new ProgressBar();
+            this.statusLabel = new Label();
+            this.progressLabel = new Label();
+            this.stopButton = new Button();
+            this.iconListView = new ListView();
+            this.smallImageList = new ImageList(this.components);
+            this.largeImageList = new ImageList(this.components);
             this.backgroundWorker5 = new BackgroundWorker();
-            ((ISupportInitialize)(this.BC7dTAYBOX)).BeginInit();
+            ((ISupportInitialize)(this.messageListView)).BeginInit();
             this.menuStrip1.SuspendLayout();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
             this.splitContainer1.SuspendLayout();
-            this.KYbd8fatsN.SuspendLayout();
+            this.statusPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip1
@@ -250,35 +250,35 @@ namespace TalraLio
             // 
             this.splitContainer1.Dock = DockStyle.Fill;
             this.splitContainer1.Name = "splitContainer1";
-            this.splitContainer1.Panel1.Controls.Add(this.wLkdI3EMGm);
-            this.splitContainer1.Panel2.Controls.Add(this.BC7dTAYBOX);
+            this.splitContainer1.Panel1.Controls.Add(this.treeViewPST);
+            this.splitContainer1.Panel2.Controls.Add(this.messageListView);
             this.splitContainer1.Size = new Size(984, 485);
             this.splitContainer1.SplitterDistance = 260;
             // 
-            // wLkdI3EMGm
+            // treeViewPST
             // 
-            this.wLkdI3EMGm.CheckBoxes = true;
-            this.wLkdI3EMGm.Dock = DockStyle.Fill;
-            this.wLkdI3EMGm.HideSelection = false;
-            this.wLkdI3EMGm.Name = "wLkdI3EMGm";
-            this.wLkdI3EMGm.AfterCheck += new TreeViewEventHandler(this.treeViewPST_AfterCheck);
-            this.wLkdI3EMGm.AfterSelect += new TreeViewEventHandler(this.wLkdI3EMGm_AfterSelect);
+            this.treeViewPST.CheckBoxes = true;
+            this.treeViewPST.Dock = DockStyle.Fill;
+            this.treeViewPST.HideSelection = false;
+            this.treeViewPST.Name = "treeViewPST";
+            this.treeViewPST.AfterCheck += new TreeViewEventHandler(this.treeViewPST_AfterCheck);
+            this.treeViewPST.AfterSelect += new TreeViewEventHandler(this.treeViewPST_AfterSelect);
             // 
-            // BC7dTAYBOX
+            // messageListView
             // 
-            this.BC7dTAYBOX.AllColumns.AddRange(new Welbelix.OLVColumn[] {
+            this.messageListView.AllColumns.AddRange(new Welbelix.OLVColumn[] {
             this.colFrom, this.colTo, this.colCc, this.colBcc, this.colSubject, this.colDate, this.colAttachment, this.colType});
-            this.BC7dTAYBOX.Columns.AddRange(new ColumnHeader[] {
+            this.messageListView.Columns.AddRange(new ColumnHeader[] {
             this.colFrom, this.colTo, this.colCc, this.colBcc, this.colSubject, this.colDate, this.colAttachment, this.colType});
-            this.BC7dTAYBOX.Dock = DockStyle.Fill;
-            this.BC7dTAYBOX.FullRowSelect = true;
-            this.BC7dTAYBOX.GridLines = true;
-            this.BC7dTAYBOX.HideSelection = false;
-            this.BC7dTAYBOX.Name = "BC7dTAYBOX";
-            this.BC7dTAYBOX.ShowGroups = false;
-            this.BC7dTAYBOX.UseCompatibleStateImageBehavior = false;
-            this.BC7dTAYBOX.View = View.Details;
-            this.BC7dTAYBOX.VirtualMode = true;
+            this.messageListView.Dock = DockStyle.Fill;
+            this.messageListView.FullRowSelect = true;
+            this.messageListView.GridLines = true;
+            this.messageListView.HideSelection = false;
+            this.messageListView.Name = "messageListView";
+            this.messageListView.ShowGroups = false;
+            this.messageListView.UseCompatibleStateImageBehavior = false;
+            this.messageListView.View = View.Details;
+            this.messageListView.VirtualMode = true;
             this.colFrom.AspectName = "szFrom";
             this.colFrom.Text = "From";
             this.colFrom.Width = 160;
@@ -304,35 +304,35 @@ namespace TalraLio
             this.colType.Text = "Type";
             this.colType.Width = 80;
             // 
-            // KYbd8fatsN
+            // statusPanel
             // 
-            this.KYbd8fatsN.Controls.Add(this.pC0dSBDHT4);
-            this.KYbd8fatsN.Controls.Add(this.LPNdPp1rg3);
-            this.KYbd8fatsN.Controls.Add(this.MdUduK8ok7);
-            this.KYbd8fatsN.Controls.Add(this.JTRdf0k3Uf);
-            this.KYbd8fatsN.Dock = DockStyle.Bottom;
-            this.KYbd8fatsN.Name = "KYbd8fatsN";
-            this.KYbd8fatsN.Size = new Size(984, 52);
-            this.pC0dSBDHT4.AutoSize = true;
-            this.pC0dSBDHT4.Location = new Point(8, 4);
-            this.pC0dSBDHT4.Name = "pC0dSBDHT4";
-            this.LPNdPp1rg3.AutoSize = true;
-            this.LPNdPp1rg3.Location = new Point(500, 4);
-            this.LPNdPp1rg3.Name = "LPNdPp1rg3";
-            this.MdUduK8ok7.Location = new Point(8, 30);
-            this.MdUduK8ok7.Name = "MdUduK8ok7";
-            this.MdUduK8ok7.Size = new Size(480, 16);
-            this.MdUduK8ok7.Visible = false;
-            this.JTRdf0k3Uf.Location = new Point(500, 24);
-            this.JTRdf0k3Uf.Name = "JTRdf0k3Uf";
-            this.JTRdf0k3Uf.Size = new Size(75, 25);
-            this.JTRdf0k3Uf.Text = "Stop";
-            this.JTRdf0k3Uf.UseVisualStyleBackColor = true;
-            this.JTRdf0k3Uf.Click += new EventHandler(this.JTRdf0k3Uf_Click);
+            this.statusPanel.Controls.Add(this.statusLabel);
+            this.statusPanel.Controls.Add(this.progressLabel);
+            this.statusPanel.Controls.Add(this.progressBar);
+            this.statusPanel.Controls.Add(this.stopButton);
+            this.statusPanel.Dock = DockStyle.Bottom;
+            this.statusPanel.Name = "statusPanel";
+            this.statusPanel.Size = new Size(984, 52);
+            this.statusLabel.AutoSize = true;
+            this.statusLabel.Location = new Point(8, 4);
+            this.statusLabel.Name = "statusLabel";
+            this.progressLabel.AutoSize = true;
+            this.progressLabel.Location = new Point(500, 4);
+            this.progressLabel.Name = "progressLabel";
+            this.progressBar.Location = new Point(8, 30);
+            this.progressBar.Name = "progressBar";
+            this.progressBar.Size = new Size(480, 16);
+            this.progressBar.Visible = false;
+            this.stopButton.Location = new Point(500, 24);
+            this.stopButton.Name = "stopButton";
+            this.stopButton.Size = new Size(75, 25);
+            this.stopButton.Text = "Stop";
+            this.stopButton.UseVisualStyleBackColor = true;
+            this.stopButton.Click += new EventHandler(this.stopButton_Click);
             // 
-            // ObFd4SasL1
+            // iconListView
             // 
-            this.ObFd4SasL1.Name = "ObFd4SasL1";
+            this.iconListView.Name = "iconListView";
             // 
             // backgroundWorker5
             // 
@@ -344,20 +344,20 @@ namespace TalraLio
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(984, 561);
             this.Controls.Add(this.splitContainer1);
-            this.Controls.Add(this.KYbd8fatsN);
+            this.Controls.Add(this.statusPanel);
             this.Controls.Add(this.menuStrip1);
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "TalraLio";
             this.Text = "TalraLio";
             this.Load += new EventHandler(this.TalraLio_Load);
-            ((ISupportInitialize)(this.BC7dTAYBOX)).EndInit();
+            ((ISupportInitialize)(this.messageListView)).EndInit();
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.Panel2.ResumeLayout(false);
             this.splitContainer1.ResumeLayout(false);
-            this.KYbd8fatsN.ResumeLayout(false);
-            this.KYbd8fatsN.PerformLayout();
+            this.statusPanel.ResumeLayout(false);
+            this.statusPanel.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
         }

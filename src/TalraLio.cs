@@ -28,21 +28,21 @@ namespace TalraLio
                     var filecountmbx = folder.GetFiles().Count();
                     if (filecountmbx > 0)
                     {
-                        if (KYbd8fatsN.InvokeRequired)
+                        if (statusPanel.InvokeRequired)
                         {
-                            KYbd8fatsN.Invoke(new MethodInvoker(delegate
+                            statusPanel.Invoke(new MethodInvoker(delegate
                             { 
                                 // The maximum is one above the file count, so every value j in
                                 // 0..count-1 stays in range. Non-matching files still count toward
                                 // the maximum, so the bar may not reach the end.
-                                MdUduK8ok7.Maximum = filecountmbx + 1;
-                                pC0dSBDHT4.Text = "Reading " + currfolder.TreeNode.FullPath + "...";
+                                progressBar.Maximum = filecountmbx + 1;
+                                statusLabel.Text = "Reading " + currfolder.TreeNode.FullPath + "...";
                             }));
                         }
                         else
                         {
-                            MdUduK8ok7.Maximum = filecountmbx + 1;
-                            pC0dSBDHT4.Text = "Reading " + currfolder.TreeNode.FullPath + "...";
+                            progressBar.Maximum = filecountmbx + 1;
+                            statusLabel.Text = "Reading " + currfolder.TreeNode.FullPath + "...";
                         }
                         
                         if (filecountmbx > 0)
@@ -58,7 +58,7 @@ namespace TalraLio
                                     {
                                         Mime message = new Mime();
                                         message = Mime.Parse(f.FullName);
-                                        TSjFpdbiwD.Add(message);
+                                        tempMboxMessageList.Add(message);
                                         clsMessageHeader tempheader = new clsMessageHeader();
                                         var from = "";
                                         var cc = "";
@@ -202,34 +202,34 @@ namespace TalraLio
                                         tempheader.szBCC = bcc;
                                         tempheader.szCC = cc;
                                         tempheader.szSubject = subject;
-                                        if (BC7dTAYBOX.InvokeRequired)
+                                        if (messageListView.InvokeRequired)
                                         {
-                                            BC7dTAYBOX.Invoke(new MethodInvoker(delegate
+                                            messageListView.Invoke(new MethodInvoker(delegate
                                             {
-                                                MdUduK8ok7.Value = j;
-                                                BC7dTAYBOX.AddObject(tempheader);
+                                                progressBar.Value = j;
+                                                messageListView.AddObject(tempheader);
                                             }));
                                         }
                                         else
                                         {
-                                            MdUduK8ok7.Value = j;
-                                            BC7dTAYBOX.AddObject(tempheader);
+                                            progressBar.Value = j;
+                                            messageListView.AddObject(tempheader);
                                         }
-                                        hFcFrF8N36.Add(tempheader);
+                                        tempMboxMessageHeaderList.Add(tempheader);
                                         j++;
-                                        if (KYbd8fatsN.InvokeRequired)
+                                        if (statusPanel.InvokeRequired)
                                         {
-                                            KYbd8fatsN.Invoke(new MethodInvoker(delegate
+                                            statusPanel.Invoke(new MethodInvoker(delegate
                                             {
                                                 // The counter has already been incremented, so the
                                                 // text shows a 1-based position, for example
                                                 // "Reading 3/10".
-                                                pC0dSBDHT4.Text = "Reading " + j + "/" + filecountmbx + " of Message:" + message.MainEntity.Subject.ToString() + "\nWait...";
+                                                statusLabel.Text = "Reading " + j + "/" + filecountmbx + " of Message:" + message.MainEntity.Subject.ToString() + "\nWait...";
                                             }));
                                         }
                                         else
                                         {
-                                            pC0dSBDHT4.Text = "Reading " + j + "/" + filecountmbx + " of Message:" + message.MainEntity.Subject.ToString() + "\nWait...";
+                                            statusLabel.Text = "Reading " + j + "/" + filecountmbx + " of Message:" + message.MainEntity.Subject.ToString() + "\nWait...";
                                         }
                                     }
                                     catch
@@ -238,8 +238,8 @@ namespace TalraLio
                                 }
                             }
                         }
-                        currfolder.MBOXMessageList = TSjFpdbiwD;
-                        currfolder.MBOXMessageHeaderList = hFcFrF8N36;
+                        currfolder.MBOXMessageList = tempMboxMessageList;
+                        currfolder.MBOXMessageHeaderList = tempMboxMessageHeaderList;
                     }
                 }
                 else
@@ -304,7 +304,7 @@ namespace TalraLio
                                 var date = "";
                                 Mime message = new Mime();
                                 message = Mime.Parse(tempfilename);
-                                TSjFpdbiwD.Add(message);
+                                tempMboxMessageList.Add(message);
                                 tempheader = new clsMessageHeader();
                                 var messageMIMEEntities = message.MimeEntities;
                                 if (messageMIMEEntities != null)
@@ -463,19 +463,19 @@ namespace TalraLio
                                 tempheader.szTO = to;
                                 tempheader.szBCC = bcc;
                                 tempheader.szCC = cc;
-                                if (BC7dTAYBOX.InvokeRequired)
+                                if (messageListView.InvokeRequired)
                                 {
 
-                                    BC7dTAYBOX.Invoke(new MethodInvoker(delegate
+                                    messageListView.Invoke(new MethodInvoker(delegate
                                     {
-                                        BC7dTAYBOX.AddObject(tempheader);
+                                        messageListView.AddObject(tempheader);
                                     })); ;
                                 }
                                 else
                                 {
-                                    BC7dTAYBOX.AddObject(tempheader);
+                                    messageListView.AddObject(tempheader);
                                 }
-                                hFcFrF8N36.Add(tempheader);
+                                tempMboxMessageHeaderList.Add(tempheader);
 
                                 // The builder is cleared so the next message starts empty, and
                                 // count then gives the next temp file a new name.
@@ -487,8 +487,8 @@ namespace TalraLio
                         buildingmessagrString.AppendLine(s);
                         firstline = false;
                     }
-                    currfolder.MBOXMessageList = TSjFpdbiwD;
-                    currfolder.MBOXMessageHeaderList = hFcFrF8N36;
+                    currfolder.MBOXMessageList = tempMboxMessageList;
+                    currfolder.MBOXMessageHeaderList = tempMboxMessageHeaderList;
                 }
             }
             catch (Exception ee)
@@ -579,41 +579,41 @@ namespace TalraLio
         {
             // This method runs on the background worker thread, so all control changes go through
             // Invoke. The tree is disabled while loading, so the selection cannot change mid-read.
-            if (wLkdI3EMGm.InvokeRequired)
+            if (treeViewPST.InvokeRequired)
             {
-                wLkdI3EMGm.Invoke(new MethodInvoker(delegate
+                treeViewPST.Invoke(new MethodInvoker(delegate
                 {
-                    wLkdI3EMGm.Enabled = false;
-                    MdUduK8ok7.Visible = true;
-                    JTRdf0k3Uf.Visible = true;
-                    MdUduK8ok7.Style = ProgressBarStyle.Blocks;
+                    treeViewPST.Enabled = false;
+                    progressBar.Visible = true;
+                    stopButton.Visible = true;
+                    progressBar.Style = ProgressBarStyle.Blocks;
                 }));
             }
             else
             {
-                wLkdI3EMGm.Enabled = false;
-                MdUduK8ok7.Visible = true;
-                JTRdf0k3Uf.Visible = true;
-                MdUduK8ok7.Style = ProgressBarStyle.Blocks;
+                treeViewPST.Enabled = false;
+                progressBar.Visible = true;
+                stopButton.Visible = true;
+                progressBar.Style = ProgressBarStyle.Blocks;
             }
-            getMailList(cDZFbmhtBI);
+            getMailList(currentFolder);
 
-            if (wLkdI3EMGm.InvokeRequired)
+            if (treeViewPST.InvokeRequired)
             {
-                wLkdI3EMGm.Invoke(new MethodInvoker(delegate
+                treeViewPST.Invoke(new MethodInvoker(delegate
                 {
-                    wLkdI3EMGm.Enabled = true;
-                    JTRdf0k3Uf.Visible = false;
-                    MdUduK8ok7.Style = ProgressBarStyle.Marquee;
-                    MdUduK8ok7.Visible = false;
+                    treeViewPST.Enabled = true;
+                    stopButton.Visible = false;
+                    progressBar.Style = ProgressBarStyle.Marquee;
+                    progressBar.Visible = false;
                 }));
             }
             else
             {
-                wLkdI3EMGm.Enabled = true;
-                JTRdf0k3Uf.Visible = false;
-                MdUduK8ok7.Style = ProgressBarStyle.Marquee;
-                MdUduK8ok7.Visible = false;
+                treeViewPST.Enabled = true;
+                stopButton.Visible = false;
+                progressBar.Style = ProgressBarStyle.Marquee;
+                progressBar.Visible = false;
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -623,27 +623,27 @@ namespace TalraLio
             {
                 // The store is opened and disposed on each call, and the messages are enumerated
                 // while it is still open.
-                using (EZ2FjUtMTW = PersonalStorage.FromFile(vWKFoT45sr))
+                using (personalStorage = PersonalStorage.FromFile(pstFilePath))
                 {
-                    var folderInfo = EZ2FjUtMTW.GetFolderById(currfolderInfo.folderInfo.EntryId);
+                    var folderInfo = personalStorage.GetFolderById(currfolderInfo.folderInfo.EntryId);
                     if (folderInfo != null)
                     {
 
                         var messages = folderInfo.EnumerateMapiMessages();
-                        if (wLkdI3EMGm.InvokeRequired)
+                        if (treeViewPST.InvokeRequired)
                         {
-                            wLkdI3EMGm.Invoke(new MethodInvoker(delegate
+                            treeViewPST.Invoke(new MethodInvoker(delegate
                                 {
                                     // The maximum is ContentCount + 1, so j never goes past it
                                     // while the count is correct.
-                                    MdUduK8ok7.Maximum = folderInfo.ContentCount + 1;
-                                    pC0dSBDHT4.Text = "Reading " + folderInfo.RetrieveFullPath().ToString() + "...";
+                                    progressBar.Maximum = folderInfo.ContentCount + 1;
+                                    statusLabel.Text = "Reading " + folderInfo.RetrieveFullPath().ToString() + "...";
                                 }));
                         }
                         else
                         {
-                            MdUduK8ok7.Maximum = folderInfo.ContentCount + 1;
-                            pC0dSBDHT4.Text = "Reading " + folderInfo.RetrieveFullPath().ToString() + "...";
+                            progressBar.Maximum = folderInfo.ContentCount + 1;
+                            statusLabel.Text = "Reading " + folderInfo.RetrieveFullPath().ToString() + "...";
                         }
                         if (folderInfo.ContentCount > 0)
                         {
@@ -655,7 +655,7 @@ namespace TalraLio
                                 
                                 try
                                 {
-                                    JmyFZl8hjv.Add(message);
+                                    tempMessageList.Add(message);
                                     ExMailHeaderClass tempheader = new ExMailHeaderClass();
 
                                     if (message.Attachments.Count > 0)
@@ -671,31 +671,31 @@ namespace TalraLio
                                     if (!(message.SenderEmailAddress == "") && message.SenderEmailAddress != null)
                                     { tempheader.szFrom = tempheader.szFrom + " (" + message.SenderEmailAddress + ")"; }
                                     tempheader.szSubject = message.Subject;
-                                    if (BC7dTAYBOX.InvokeRequired)
+                                    if (messageListView.InvokeRequired)
                                     {
-                                        BC7dTAYBOX.Invoke(new MethodInvoker(delegate
+                                        messageListView.Invoke(new MethodInvoker(delegate
                                         {
-                                            MdUduK8ok7.Value = j;
-                                            BC7dTAYBOX.AddObject(tempheader);
+                                            progressBar.Value = j;
+                                            messageListView.AddObject(tempheader);
                                         }));
                                     }
                                     else
                                     {
-                                        MdUduK8ok7.Value = j;
-                                        BC7dTAYBOX.AddObject(tempheader);
+                                        progressBar.Value = j;
+                                        messageListView.AddObject(tempheader);
                                     }
                                     tempMessageHeaderList.Add(tempheader);
                                     j++;
                                     // The message and the counter j are captured by this delegate.
                                     // Invoke is synchronous, so it sees the values from this
                                     // iteration.
-                                    if (wLkdI3EMGm.InvokeRequired)
+                                    if (treeViewPST.InvokeRequired)
                                     {
-                                        wLkdI3EMGm.Invoke(new MethodInvoker(delegate
+                                        treeViewPST.Invoke(new MethodInvoker(delegate
                                        {
                                            if (message.Subject != null)
                                            {
-                                               pC0dSBDHT4.Text = "Reading " + j + "/" + temptotal + " of Message:" + message.Subject.ToString() + "\nPlease Wait ..";
+                                               statusLabel.Text = "Reading " + j + "/" + temptotal + " of Message:" + message.Subject.ToString() + "\nPlease Wait ..";
                                            }
                                        }));
                                     }
@@ -703,7 +703,7 @@ namespace TalraLio
                                     {
                                         if (message.Subject != null)
                                         {
-                                            pC0dSBDHT4.Text = "Reading " + j + "/" + temptotal + " of Message:" + message.Subject.ToString() + "\nPlease Wait ..";
+                                            statusLabel.Text = "Reading " + j + "/" + temptotal + " of Message:" + message.Subject.ToString() + "\nPlease Wait ..";
                                         }
                                     }
                                 }
@@ -712,7 +712,7 @@ namespace TalraLio
                                 }
                                 // Checked after every message, including failed ones, so a cancel
                                 // request stops the loop between messages.
-                                if (PeOFsAgoEw)
+                                if (stopReading)
                                 {
                                     break;
                                 }
@@ -722,7 +722,7 @@ namespace TalraLio
                     }
                     // The lists are assigned even when the folder id is not found. The folder then
                     // gets whatever the shared lists already hold.
-                    currfolderInfo.MessageList = JmyFZl8hjv;
+                    currfolderInfo.MessageList = tempMessageList;
                     currfolderInfo.MessageHeaderList = tempMessageHeaderList;
                 }
             }
@@ -732,18 +732,18 @@ namespace TalraLio
             }
             // The progress bar and the label are reset on every exit path, including after an
             // error.
-            if (KYbd8fatsN.InvokeRequired)
+            if (statusPanel.InvokeRequired)
             {
-                KYbd8fatsN.Invoke(new MethodInvoker(delegate
+                statusPanel.Invoke(new MethodInvoker(delegate
                 {
-                    MdUduK8ok7.Value = 0;
-                    LPNdPp1rg3.Text = "";
+                    progressBar.Value = 0;
+                    progressLabel.Text = "";
                 }));
             }
             else
             {
-                MdUduK8ok7.Value = 0;
-                LPNdPp1rg3.Text = "";
+                progressBar.Value = 0;
+                progressLabel.Text = "";
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -752,7 +752,7 @@ namespace TalraLio
             var messageHeaderLIst = new ExMailBoxFolderTreeClass();
             // The entry whose tree node is mnode is returned; when there is none, a new, empty
             // object is returned.
-            foreach (ExMailBoxFolderTreeClass msgHeaderList in rF6FLwJFl3)
+            foreach (ExMailBoxFolderTreeClass msgHeaderList in mailboxFolderTreeList)
             {
                 if (msgHeaderList.TreeNode == mnode)
                 {
@@ -767,7 +767,7 @@ namespace TalraLio
         private void treeViewPST_AfterCheck(object sender, TreeViewEventArgs e)
         {
             // BeginUpdate/EndUpdate stop the tree from redrawing for each child that gets changed.
-            wLkdI3EMGm.BeginUpdate();
+            treeViewPST.BeginUpdate();
             if (e.Node.Checked)
             {
                 CheckTree(e.Node, true);
@@ -777,7 +777,7 @@ namespace TalraLio
             {
                 CheckTree(e.Node, false);
             }
-            wLkdI3EMGm.EndUpdate();
+            treeViewPST.EndUpdate();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool CheckTree(TreeNode mnode, bool choice)
@@ -814,20 +814,20 @@ namespace TalraLio
         {
             // The list fonts, the image lists and the icon manager are set up before the tree is
             // filled, because the tree and list use these images.
-            this.SetListViewSubItemFonts(BC7dTAYBOX);
+            this.SetListViewSubItemFonts(messageListView);
 
-            JTRdf0k3Uf.Visible = false;
-            BpwFiCj88s.ColorDepth = ColorDepth.Depth32Bit;
-            yuFFHYWpcY.ColorDepth = ColorDepth.Depth32Bit;
-            BpwFiCj88s.ImageSize = new Size(16, 16);
-            yuFFHYWpcY.ImageSize = new Size(16, 16);
+            stopButton.Visible = false;
+            smallImageList.ColorDepth = ColorDepth.Depth32Bit;
+            largeImageList.ColorDepth = ColorDepth.Depth32Bit;
+            smallImageList.ImageSize = new Size(16, 16);
+            largeImageList.ImageSize = new Size(16, 16);
 
             //Init the Icon Manager
-            D7NF2PVhOQ = new IconListManager(BpwFiCj88s, yuFFHYWpcY);
-            ObFd4SasL1.SmallImageList = BpwFiCj88s;
-            ObFd4SasL1.LargeImageList = yuFFHYWpcY;
+            iconListManager = new IconListManager(smallImageList, largeImageList);
+            iconListView.SmallImageList = smallImageList;
+            iconListView.LargeImageList = largeImageList;
             PopulateTreeMenu();
-            DfAFllTayw = this;
+            mainWindow = this;
             ListMessageToTreeView();
             MaximizeBox = true;
         }

@@ -50,7 +50,7 @@ namespace TalraLio.Tests
 
         static string[] Tree(MainWindow window)
         {
-            return Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+            return Ui.Get<TreeView>(window, "treeViewPST").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
         }
 
         [Fact]
@@ -139,7 +139,7 @@ namespace TalraLio.Tests
                         d => Click(d, "okButton"));
 
                     Assert.Equal(new[] { "Two" }, Tree(window));
-                    Assert.Equal("Inbox", Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes[0].Nodes[0].Text);
+                    Assert.Equal("Inbox", Ui.Get<TreeView>(window, "treeViewPST").Nodes[0].Nodes[0].Text);
                     Assert.Equal(new[] { "Two" }, window.sourceFileListData.Select(s => s.FileName));
                 }
             });

@@ -19,7 +19,7 @@ namespace TalraLio.Tests
                 using (var sample = new Sample())
                 {
                     var window = Sample.Window(sample.Store());
-                    TreeView tree = Ui.Get<TreeView>(window, "wLkdI3EMGm");
+                    TreeView tree = Ui.Get<TreeView>(window, "treeViewPST");
 
                     Assert.True(tree.CheckBoxes);
                     Assert.Equal(new[] { "Mailbox" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
@@ -46,8 +46,8 @@ namespace TalraLio.Tests
                 using (var sample = new Sample())
                 {
                     var window = Sample.Window(sample.Store());
-                    var tree = Ui.Get<TreeView>(window, "wLkdI3EMGm");
-                    var list = Ui.Get<FastObjectListView>(window, "BC7dTAYBOX");
+                    var tree = Ui.Get<TreeView>(window, "treeViewPST");
+                    var list = Ui.Get<FastObjectListView>(window, "messageListView");
                     var worker = Ui.Get<BackgroundWorker>(window, "backgroundWorker5");
 
                     tree.SelectedNode = Sample.Node(tree.Nodes, @"Mailbox\Inbox");
@@ -57,8 +57,8 @@ namespace TalraLio.Tests
                     Assert.Equal(2, rows.Count);
                     Assert.Equal(new[] { "Alice Smith (alice@example.com)", "", "", "", "Mail 2", new DateTime(2024, 5, 6, 7, 8, 9).ToString(), "Yes", "IPM.Note" }, rows[1]);
                     Assert.Equal("No", rows[0][6]);
-                    Assert.Equal(3, Ui.Get<ProgressBar>(window, "MdUduK8ok7").Maximum);
-                    Assert.StartsWith("Reading 2/2 of Message:Mail 2", Ui.Get<Label>(window, "pC0dSBDHT4").Text);
+                    Assert.Equal(3, Ui.Get<ProgressBar>(window, "progressBar").Maximum);
+                    Assert.StartsWith("Reading 2/2 of Message:Mail 2", Ui.Get<Label>(window, "statusLabel").Text);
                     Assert.Equal(2, window.sourceFileListData[0].FolderList[0].MessageHeaderList.Count);
 
                     // Another folder replaces the list, also while a message row is selected.
@@ -78,13 +78,13 @@ namespace TalraLio.Tests
                 using (var sample = new Sample())
                 {
                     var window = Sample.Window(sample.Store(inboxMails: 40));
-                    var tree = Ui.Get<TreeView>(window, "wLkdI3EMGm");
-                    var list = Ui.Get<FastObjectListView>(window, "BC7dTAYBOX");
+                    var tree = Ui.Get<TreeView>(window, "treeViewPST");
+                    var list = Ui.Get<FastObjectListView>(window, "messageListView");
                     var worker = Ui.Get<BackgroundWorker>(window, "backgroundWorker5");
-                    var stop = Ui.Get<Button>(window, "JTRdf0k3Uf");
+                    var stop = Ui.Get<Button>(window, "stopButton");
 
                     // The user presses Stop once the first message is listed.
-                    Ui.Get<Label>(window, "pC0dSBDHT4").TextChanged += (s, e) =>
+                    Ui.Get<Label>(window, "statusLabel").TextChanged += (s, e) =>
                     {
                         if (list.GetItemCount() == 1 && stop.Visible)
                         {
@@ -124,8 +124,8 @@ namespace TalraLio.Tests
                     File.WriteAllText(Path.Combine(messages, "notes.txt"), "Subject: not a message\n\n");
 
                     var window = Sample.Window(mbox, messages);
-                    var tree = Ui.Get<TreeView>(window, "wLkdI3EMGm");
-                    var list = Ui.Get<FastObjectListView>(window, "BC7dTAYBOX");
+                    var tree = Ui.Get<TreeView>(window, "treeViewPST");
+                    var list = Ui.Get<FastObjectListView>(window, "messageListView");
                     Assert.Equal(new[] { mbox, messages }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
 
                     tree.SelectedNode = tree.Nodes[0];
@@ -156,8 +156,8 @@ namespace TalraLio.Tests
                 {
                     string missing = Path.Combine(sample.Folder, "missing.pst");
                     var window = Sample.Window(missing, sample.Store());
-                    var tree = Ui.Get<TreeView>(window, "wLkdI3EMGm");
-                    var list = Ui.Get<FastObjectListView>(window, "BC7dTAYBOX");
+                    var tree = Ui.Get<TreeView>(window, "treeViewPST");
+                    var list = Ui.Get<FastObjectListView>(window, "messageListView");
                     var worker = Ui.Get<BackgroundWorker>(window, "backgroundWorker5");
 
                     var shown = Ui.Answer(() => tree.SelectedNode = tree.Nodes[0]);

@@ -20,7 +20,7 @@ namespace TalraLio.Tests
         static MainWindow Window(string store)
         {
             var window = Sample.Window(store);
-            Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes[0].Checked = true;
+            Ui.Get<TreeView>(window, "treeViewPST").Nodes[0].Checked = true;
             return window;
         }
 
@@ -106,7 +106,7 @@ namespace TalraLio.Tests
                 {
                     string destination = sample.Destination();
                     var window = Window(sample.Store());
-                    Sample.Node(Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes, @"Mailbox\Calendar").Checked = false;
+                    Sample.Node(Ui.Get<TreeView>(window, "treeViewPST").Nodes, @"Mailbox\Calendar").Checked = false;
                     var dialog = Dialog(window, destination, "PST");
                     var status = new List<string>();
                     Ui.Get<ToolStripStatusLabel>(dialog, "lblStatus").TextChanged += (s, e) => status.Add(((ToolStripItem)s).Text);
@@ -316,7 +316,7 @@ namespace TalraLio.Tests
                 {
                     string destination = sample.Destination();
                     var window = Sample.Window(sample.Store(), sample.Store("Second"));
-                    foreach (TreeNode node in Ui.Get<TreeView>(window, "wLkdI3EMGm").Nodes)
+                    foreach (TreeNode node in Ui.Get<TreeView>(window, "treeViewPST").Nodes)
                     {
                         node.Checked = true;
                     }
