@@ -273,7 +273,7 @@ namespace TalraLio
 			dlLXGsmMCUmDqYTcje.QJfGhrKrn6NOixhZ7C.rJaqlSvzm6Io9();
 			InitializeComponent();
 			advanceRecovery = false;
-			FileRecoveryType = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(1008);
+			FileRecoveryType = HiddenStrings.Get(1008);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -308,9 +308,9 @@ namespace TalraLio
 			// starts as the system temp path, ending in a separator.
 			EDBTempPath = System.IO.Path.GetTempPath();
 			tempPathTextBox.Text = EDBTempPath;
-			FileRecoveryType = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(1008);
+			FileRecoveryType = HiddenStrings.Get(1008);
 			advanceRecovery = true;
-			FileRecoveryType = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(1008);
+			FileRecoveryType = HiddenStrings.Get(1008);
 			// A caller may preset sourceFileListData before showing the dialog; those entries are
 			// kept and shown, and a null list is replaced so later handlers can use it without
 			// null checks.
@@ -328,7 +328,7 @@ namespace TalraLio
 			// CancelProcess still true.
 			if (sourceFileListData.Count == 0)
 			{
-				MessageBox.Show(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19186), pd.pd_title);
+				MessageBox.Show(HiddenStrings.Get(19186), pd.pd_title);
 				return;
 			}
 			CancelProcess = false;
@@ -358,8 +358,8 @@ namespace TalraLio
 		private void addFileButton_Click(object sender, EventArgs e)
 		{
 			OpenFileDialog openFileDialog = new OpenFileDialog();
-			openFileDialog.Filter = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19300);
-			openFileDialog.Title = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19536);
+			openFileDialog.Filter = HiddenStrings.Get(19300);
+			openFileDialog.Title = HiddenStrings.Get(19536);
 			DialogResult dialogResult = openFileDialog.ShowDialog();
 			if (dialogResult == DialogResult.OK)
 			{
@@ -376,9 +376,9 @@ namespace TalraLio
 						text2 = text2.ToLower();
 						// Replace removes every occurrence of each extension text, not only a
 						// trailing one, so a name containing it mid-string is shortened there too.
-						text2 = text2.Replace(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19264), "");
-						text2 = text2.Replace(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19252), "");
-						text2 = text2.Replace(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19276), "");
+						text2 = text2.Replace(HiddenStrings.Get(19264), "");
+						text2 = text2.Replace(HiddenStrings.Get(19252), "");
+						text2 = text2.Replace(HiddenStrings.Get(19276), "");
 						sourceFileList sourceFileList = new sourceFileList();
 						sourceFileList.FilePath = text;
 						sourceFileList.FileName = text2;
@@ -412,7 +412,7 @@ namespace TalraLio
 					string extension = fileInfo.Extension;
 					// Extension comparison is lowercased so upper-case extensions on disk are
 					// still accepted.
-					if (!(extension.ToLower() == oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19252)) && !(extension.ToLower() == oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19264)) && !(extension.ToLower() == oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19276)))
+					if (!(extension.ToLower() == HiddenStrings.Get(19252)) && !(extension.ToLower() == HiddenStrings.Get(19264)) && !(extension.ToLower() == HiddenStrings.Get(19276)))
 					{
 						continue;
 					}
@@ -421,9 +421,9 @@ namespace TalraLio
 						string fullName = fileInfo.FullName;
 						string text = fileInfo.Name;
 						text = text.ToLower();
-						text = text.Replace(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19252), "");
-						text = text.Replace(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19276), "");
-						text = text.Replace(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19264), "");
+						text = text.Replace(HiddenStrings.Get(19252), "");
+						text = text.Replace(HiddenStrings.Get(19276), "");
+						text = text.Replace(HiddenStrings.Get(19264), "");
 						if (!ContainsFile(fullName))
 						{
 							sourceFileList sourceFileList = new sourceFileList();
@@ -533,44 +533,44 @@ namespace TalraLio
 			SuspendLayout();
 			tempPathLabel.AutoSize = true;
 			tempPathLabel.BackColor = System.Drawing.Color.Transparent;
-			tempPathLabel.Font = new System.Drawing.Font(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19606), 13.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
+			tempPathLabel.Font = new System.Drawing.Font(HiddenStrings.Get(19606), 13.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			tempPathLabel.Location = new System.Drawing.Point(9, 304);
-			tempPathLabel.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(210);
+			tempPathLabel.Name = HiddenStrings.Get(210);
 			tempPathLabel.Size = new System.Drawing.Size(152, 17);
 			tempPathLabel.TabIndex = 2;
-			tempPathLabel.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19650);
+			tempPathLabel.Text = HiddenStrings.Get(19650);
 			tempPathTextBox.Enabled = false;
 			tempPathTextBox.Location = new System.Drawing.Point(12, 325);
 			tempPathTextBox.Multiline = true;
-			tempPathTextBox.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19696);
+			tempPathTextBox.Name = HiddenStrings.Get(19696);
 			tempPathTextBox.Size = new System.Drawing.Size(418, 26);
 			tempPathTextBox.TabIndex = 5;
 			noteLabel.AutoSize = true;
 			noteLabel.BackColor = System.Drawing.Color.Transparent;
-			noteLabel.Font = new System.Drawing.Font(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19606), 12.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
+			noteLabel.Font = new System.Drawing.Font(HiddenStrings.Get(19606), 12.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			noteLabel.ForeColor = System.Drawing.Color.Olive;
 			noteLabel.Location = new System.Drawing.Point(9, 354);
-			noteLabel.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(736);
+			noteLabel.Name = HiddenStrings.Get(736);
 			noteLabel.Size = new System.Drawing.Size(219, 16);
 			noteLabel.TabIndex = 13;
-			noteLabel.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19716);
+			noteLabel.Text = HiddenStrings.Get(19716);
 			cancelButton.BackColor = System.Drawing.SystemColors.ControlLight;
-			cancelButton.Font = new System.Drawing.Font(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19790), 11.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, 0);
+			cancelButton.Font = new System.Drawing.Font(HiddenStrings.Get(19790), 11.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, 0);
 			cancelButton.Location = new System.Drawing.Point(283, 388);
-			cancelButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19820);
+			cancelButton.Name = HiddenStrings.Get(19820);
 			cancelButton.Size = new System.Drawing.Size(96, 37);
 			cancelButton.TabIndex = 10;
-			cancelButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19848);
+			cancelButton.Text = HiddenStrings.Get(19848);
 			cancelButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			cancelButton.UseVisualStyleBackColor = false;
 			cancelButton.Click += cancelButton_Click;
 			browseTempPathButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			browseTempPathButton.Image = global::TalraLio.Properties.Resources.gD1vIK0alG();
+			browseTempPathButton.Image = global::TalraLio.Properties.Resources.BrowseIcon;
 			browseTempPathButton.Location = new System.Drawing.Point(449, 321);
-			browseTempPathButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19864);
+			browseTempPathButton.Name = HiddenStrings.Get(19864);
 			browseTempPathButton.Size = new System.Drawing.Size(115, 30);
 			browseTempPathButton.TabIndex = 8;
-			browseTempPathButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19908);
+			browseTempPathButton.Text = HiddenStrings.Get(19908);
 			browseTempPathButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			browseTempPathButton.UseVisualStyleBackColor = true;
 			browseTempPathButton.Click += browseTempPathButton_Click;
@@ -578,50 +578,50 @@ namespace TalraLio
 			okButton.BackColor = System.Drawing.Color.Transparent;
 			okButton.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
 			okButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			okButton.Font = new System.Drawing.Font(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19790), 11.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, 0);
-			okButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19924));
+			okButton.Font = new System.Drawing.Font(HiddenStrings.Get(19790), 11.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, 0);
+			okButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(HiddenStrings.Get(19924));
 			okButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			okButton.Location = new System.Drawing.Point(135, 388);
-			okButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19968);
+			okButton.Name = HiddenStrings.Get(19968);
 			okButton.Size = new System.Drawing.Size(142, 35);
 			okButton.TabIndex = 9;
-			okButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20000);
+			okButton.Text = HiddenStrings.Get(20000);
 			okButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			okButton.UseVisualStyleBackColor = false;
 			okButton.Click += okButton_Click;
 			removeAllButton.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
 			removeAllButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			removeAllButton.ForeColor = System.Drawing.SystemColors.Highlight;
-			removeAllButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20022));
+			removeAllButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(HiddenStrings.Get(20022));
 			removeAllButton.Location = new System.Drawing.Point(449, 170);
-			removeAllButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(800);
+			removeAllButton.Name = HiddenStrings.Get(800);
 			removeAllButton.Size = new System.Drawing.Size(115, 31);
 			removeAllButton.TabIndex = 56;
-			removeAllButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20052);
+			removeAllButton.Text = HiddenStrings.Get(20052);
 			removeAllButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			removeAllButton.UseVisualStyleBackColor = true;
 			removeAllButton.Click += removeAllButton_Click;
 			removeButton.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
 			removeButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			removeButton.ForeColor = System.Drawing.SystemColors.Highlight;
-			removeButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20076));
+			removeButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(HiddenStrings.Get(20076));
 			removeButton.Location = new System.Drawing.Point(449, 130);
-			removeButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20106);
+			removeButton.Name = HiddenStrings.Get(20106);
 			removeButton.Size = new System.Drawing.Size(115, 31);
 			removeButton.TabIndex = 55;
-			removeButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20124);
+			removeButton.Text = HiddenStrings.Get(20124);
 			removeButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			removeButton.UseVisualStyleBackColor = true;
 			removeButton.Click += removeButton_Click;
 			addFolderButton.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
 			addFolderButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			addFolderButton.ForeColor = System.Drawing.SystemColors.Highlight;
-			addFolderButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20152));
+			addFolderButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(HiddenStrings.Get(20152));
 			addFolderButton.Location = new System.Drawing.Point(449, 92);
-			addFolderButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20182);
+			addFolderButton.Name = HiddenStrings.Get(20182);
 			addFolderButton.Size = new System.Drawing.Size(115, 31);
 			addFolderButton.TabIndex = 54;
-			addFolderButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20200);
+			addFolderButton.Text = HiddenStrings.Get(20200);
 			addFolderButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			addFolderButton.UseVisualStyleBackColor = true;
 			addFolderButton.Click += addFolderButton_Click;
@@ -629,12 +629,12 @@ namespace TalraLio
 			addFileButton.AutoSize = true;
 			addFileButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			addFileButton.ForeColor = System.Drawing.SystemColors.Highlight;
-			addFileButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20232));
+			addFileButton.Image = (System.Drawing.Image)componentResourceManager.GetObject(HiddenStrings.Get(20232));
 			addFileButton.Location = new System.Drawing.Point(449, 55);
-			addFileButton.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20262);
+			addFileButton.Name = HiddenStrings.Get(20262);
 			addFileButton.Size = new System.Drawing.Size(115, 30);
 			addFileButton.TabIndex = 53;
-			addFileButton.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20280);
+			addFileButton.Text = HiddenStrings.Get(20280);
 			addFileButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			addFileButton.UseVisualStyleBackColor = true;
 			addFileButton.Click += addFileButton_Click;
@@ -656,7 +656,7 @@ namespace TalraLio
 			sourceFileListView.HideSelection = false;
 			sourceFileListView.IncludeColumnHeadersInCopy = true;
 			sourceFileListView.Location = new System.Drawing.Point(9, 55);
-			sourceFileListView.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20308);
+			sourceFileListView.Name = HiddenStrings.Get(20308);
 			sourceFileListView.ShowGroups = false;
 			sourceFileListView.ShowImagesOnSubItems = true;
 			sourceFileListView.Size = new System.Drawing.Size(437, 225);
@@ -664,22 +664,22 @@ namespace TalraLio
 			sourceFileListView.UseCompatibleStateImageBehavior = false;
 			sourceFileListView.View = System.Windows.Forms.View.Details;
 			sourceFileListView.VirtualMode = true;
-			firstColumn.AspectName = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20342);
+			firstColumn.AspectName = HiddenStrings.Get(20342);
 			firstColumn.FillsFreeSpace = true;
-			firstColumn.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20362);
+			firstColumn.Text = HiddenStrings.Get(20362);
 			firstColumn.Width = 264;
-			secondColumn.AspectName = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20384);
+			secondColumn.AspectName = HiddenStrings.Get(20384);
 			secondColumn.FillsFreeSpace = true;
-			secondColumn.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20404);
+			secondColumn.Text = HiddenStrings.Get(20404);
 			secondColumn.Width = 160;
 			titleLabel.AutoSize = true;
 			titleLabel.BackColor = System.Drawing.Color.Transparent;
-			titleLabel.Font = new System.Drawing.Font(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(19606), 13.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
+			titleLabel.Font = new System.Drawing.Font(HiddenStrings.Get(19606), 13.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0);
 			titleLabel.Location = new System.Drawing.Point(9, 18);
-			titleLabel.Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(126);
+			titleLabel.Name = HiddenStrings.Get(126);
 			titleLabel.Size = new System.Drawing.Size(180, 17);
 			titleLabel.TabIndex = 51;
-			titleLabel.Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20426);
+			titleLabel.Text = HiddenStrings.Get(20426);
 			AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
 			AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			BackColor = System.Drawing.SystemColors.Control;
@@ -697,14 +697,14 @@ namespace TalraLio
 			Controls.Add(tempPathLabel);
 			Controls.Add(okButton);
 			FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-			Icon = (System.Drawing.Icon)componentResourceManager.GetObject(oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(910));
+			Icon = (System.Drawing.Icon)componentResourceManager.GetObject(HiddenStrings.Get(910));
 			MaximizeBox = false;
 			MinimizeBox = false;
-			Name = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20482);
+			Name = HiddenStrings.Get(20482);
 			ShowInTaskbar = false;
 			SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
 			StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			Text = oe1jPiRGvfXWZrMXFf.DXJM36J2CASiDCbx8S.kf2ITjD7FD(20518);
+			Text = HiddenStrings.Get(20518);
 			Load += BrowseLoadDialog_Load;
 			((System.ComponentModel.ISupportInitialize)sourceFileListView).EndInit();
 			ResumeLayout(false);

@@ -1,13 +1,13 @@
 // Stand-in for the program's hidden strings and its start call. The first commit reads every
 // string of the source chooser through a lookup whose table is not part of it; this stand-in
 // decodes nothing and returns an empty string for every id, and the start call does nothing.
-namespace oe1jPiRGvfXWZrMXFf
+namespace TalraLio
 {
-    public static class DXJM36J2CASiDCbx8S
+    public static class HiddenStrings
     {
         // hidden string lookup
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static string kf2ITjD7FD(int id)
+        public static string Get(int id)
         {
             return "";
         }

@@ -6,11 +6,7 @@ namespace TalraLio.Properties
     internal static class Resources
     {
         // hidden image of the chooser's browse button
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static Image gD1vIK0alG()
-        {
-            return new Bitmap(16, 16);
-        }
+        internal static Image BrowseIcon { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return new Bitmap(16, 16); } }
 
         // save icon
         internal static Image SaveIcon { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return new Bitmap(16, 16); } }
