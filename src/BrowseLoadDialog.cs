@@ -481,7 +481,7 @@ namespace TalraLio
 				// Both the backing list and the view must drop the entry, otherwise the next
 				// rebuild from sourceFileListData would bring it back.
 				sourceFileListData.Remove((sourceFileList)selectedObject);
-				sourceFileListView.RemoveObject((sourceFileList)selectedObject);
+				sourceFileListView.RemoveObject(selectedObject);
 				sourceFileListView.Refresh();
 			}
 		}

@@ -916,8 +916,7 @@ namespace TalraLio
                                 {
                                     toAdd = toMailDetail[0];
                                     toName = toMailDetail[1];
-                                    string sToName = toName.Replace("SMTP:", "");
-                                    toName = sToName;
+                                    toName = toName.Replace("SMTP:", "");
 
                                     if (toAdd == toName)
                                     {
@@ -969,8 +968,7 @@ namespace TalraLio
                                     {
                                         fromAdd = frmMailDetail[0];
                                         fromName = frmMailDetail[1];
-                                        string sFromName = fromName.Replace("SMTP:", "");
-                                        fromName = sFromName;
+                                        fromName = fromName.Replace("SMTP:", "");
                                     }
 
                                     if (fromAdd == fromName)
@@ -1023,8 +1021,7 @@ namespace TalraLio
                                     {
                                         ccAdd = ccMailDetail[0];
                                         ccName = ccMailDetail[1];
-                                        string sccName = ccName.Replace("SMTP:", "");
-                                        ccName = sccName;
+                                        ccName = ccName.Replace("SMTP:", "");
                                     }
 
                                     if (ccAdd == ccName)
@@ -1077,8 +1074,7 @@ namespace TalraLio
                                     {
                                         bccAdd = bccMailDetail[0];
                                         bccName = bccMailDetail[1];
-                                        string sbccName = bccName.Replace("SMTP:", "");
-                                        bccName = sbccName;
+                                        bccName = bccName.Replace("SMTP:", "");
                                     }
 
                                     if (bccAdd == bccName)
@@ -1348,7 +1344,6 @@ namespace TalraLio
                 }
 
 
-                DateTime eMLDT = EmlFileParser.MainEntity.Date;
                 msgItem.DeliveryTime = EmlFileParser.MainEntity.Date;
                 msgItem.ClientSubmitTime = EmlFileParser.MainEntity.Date;
             }
@@ -1613,7 +1608,7 @@ namespace TalraLio
 
             if (res == DialogResult.OK)
             {
-                destinationFolder = selectfolder.SelectedPath.ToString();
+                destinationFolder = selectfolder.SelectedPath;
 
                 if (destinationFolder != "")
                 {
@@ -1652,8 +1647,7 @@ namespace TalraLio
 
             try
             {
-                string propInt64 = "Int64 Value : " + System.BitConverter.ToInt64(MsgProp, 0).ToString();
-                return propInt64;
+                return "Int64 Value : " + System.BitConverter.ToInt64(MsgProp, 0).ToString();
             }
             catch
             {
@@ -1683,8 +1677,7 @@ namespace TalraLio
                 if (MsgProp == null)
                     return null;
 
-                string propEncoding = System.Text.Encoding.UTF8.GetString(MsgProp);
-                return propEncoding;
+                return System.Text.Encoding.UTF8.GetString(MsgProp);
 
             }
             catch
@@ -2216,8 +2209,7 @@ namespace TalraLio
                                                             {
                                                                 try
                                                                 {
-                                                                    MapiContact contactMsg = new MapiContact();
-                                                                    contactMsg = (MapiContact)msg.ToMapiMessageItem();
+                                                                    MapiContact contactMsg = (MapiContact)msg.ToMapiMessageItem();
                                                                     contactMsg.Save(getUniqueFilePath(destinationPath, destfilename, ".vcf"), ContactSaveFormat.VCard);
                                                                 }
                                                                 catch
@@ -2229,8 +2221,7 @@ namespace TalraLio
                                                             {
                                                                 try
                                                                 {
-                                                                    MapiCalendar eventMsg = new MapiCalendar();
-                                                                    eventMsg = (MapiCalendar)msg.ToMapiMessageItem();
+                                                                    MapiCalendar eventMsg = (MapiCalendar)msg.ToMapiMessageItem();
                                                                     // The ".vcs" files are written with the iCalendar
                                                                     // save format.
                                                                     eventMsg.Save(getUniqueFilePath(destinationPath, destfilename, ".vcs"), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
@@ -2504,19 +2495,16 @@ namespace TalraLio
                                                                             // and the next begins. A line of the message that
                                                                             // starts with "From " is written as ">From ", so
                                                                             // that it is not read as such a separator.
-                                                                            string text = "From - ";
-                                                                            string path = filemsgpath;
-
-                                                                            StreamReader ssr = new StreamReader(path);
+                                                                            StreamReader ssr = new StreamReader(filemsgpath);
                                                                             string converttxt = Regex.Replace(ssr.ReadToEnd(), "^From ", ">From ", RegexOptions.Multiline);
                                                                             ssr.Close();
 
-                                                                            SourceStreamWriter.Write(text);
+                                                                            SourceStreamWriter.Write("From - ");
                                                                             SourceStreamWriter.Write("\n");
                                                                             SourceStreamWriter.Write(converttxt);
                                                                             SourceStreamWriter.Write("\n");
 
-                                                                            File.Delete(path);
+                                                                            File.Delete(filemsgpath);
                                                                         }
                                                                     }
                                                                     catch { }
@@ -2882,9 +2870,7 @@ namespace TalraLio
         private string getFolderPath(string foldername)
         {
             //Remove Special Character From Folder Name
-            string modifiedDIspName = "";
-
-            modifiedDIspName = foldername.Replace("/", "");
+            string modifiedDIspName = foldername.Replace("/", "");
             modifiedDIspName = modifiedDIspName.Replace("'", string.Empty);
 
             // A folder name made only of dots and spaces would act as a relative path step

@@ -56,8 +56,7 @@ namespace TalraLio
                                 {
                                     try
                                     {
-                                        Mime message = new Mime();
-                                        message = Mime.Parse(f.FullName);
+                                        Mime message = Mime.Parse(f.FullName);
                                         tempMboxMessageList.Add(message);
                                         clsMessageHeader tempheader = new clsMessageHeader();
                                         var from = "";
@@ -196,7 +195,7 @@ namespace TalraLio
                                             }
                                         }
                                         tempheader.no = j;
-                                        tempheader.szDate = date.ToString();
+                                        tempheader.szDate = date;
                                         tempheader.szFrom = from;
                                         tempheader.szTO = to;
                                         tempheader.szBCC = bcc;
@@ -302,8 +301,7 @@ namespace TalraLio
                                 var to = "";
                                 var subject = "";
                                 var date = "";
-                                Mime message = new Mime();
-                                message = Mime.Parse(tempfilename);
+                                Mime message = Mime.Parse(tempfilename);
                                 tempMboxMessageList.Add(message);
                                 tempheader = new clsMessageHeader();
                                 var messageMIMEEntities = message.MimeEntities;
@@ -442,7 +440,7 @@ namespace TalraLio
                                     // A default DateTime means the parsed header carried no usable
                                     // date. In that case the date is recovered from the raw text
                                     // by pattern matching.
-                                    if (date.ToString() == new DateTime().ToString())
+                                    if (date == new DateTime().ToString())
                                     {
                                         date = checkdate(tempstring).ToString();
                                     }
@@ -457,7 +455,7 @@ namespace TalraLio
                                     }
                                 }
                                 tempheader.no = count;
-                                tempheader.szDate = date.ToString();
+                                tempheader.szDate = date;
                                 tempheader.szFrom = from;
                                 tempheader.szSubject = subject;
                                 tempheader.szTO = to;
@@ -509,7 +507,7 @@ namespace TalraLio
 
             if (m.Success)
             {
-                string date = m.Value.ToString();
+                string date = m.Value;
                 DateTime temp;
                 if (DateTime.TryParse(date, out temp))
                     return temp;
