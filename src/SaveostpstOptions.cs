@@ -35,7 +35,7 @@ namespace TalraLio
         private Label lblProgress;
         private Welbelix.OLVColumn colLoadedCount;
         private ComboBox cmbSelectType;
-        private Label lbl;
+        private Label lblVersion;
         private CheckBox chksplitpst;
         private GroupBox groupChksplitpst;
         private ComboBox umfilepstsize;
@@ -45,7 +45,7 @@ namespace TalraLio
         private string destinationFolder = "";
         private FolderInfo targetFolder;
         private PersonalStorage PstObj;
-        private PersonalStorage PstPath;
+        private PersonalStorage SourcePst;
         private List<ExMailHeaderClass> MailHeaderList = new List<ExMailHeaderClass>();
         /// <summary>
         /// The special character list is not read in this method.
@@ -62,7 +62,7 @@ namespace TalraLio
         private string SmtpAddress = string.Empty;
         private string menumaxmsg = string.Empty;
 
-        private bool checkExistAllFolder = false;
+        private bool stopSaving = false;
 
         List<ExMailBoxDetailsClass> MailBoxes;
 
@@ -238,7 +238,7 @@ namespace TalraLio
             this.progbarSaveAt = new ProgressBar();
             this.lblProgress = new Label();
             this.cmbSelectType = new ComboBox();
-            this.lbl = new Label();
+            this.lblVersion = new Label();
             this.chksplitpst = new CheckBox();
             this.groupChksplitpst = new GroupBox();
             this.umfilepstsize = new ComboBox();
@@ -443,17 +443,17 @@ namespace TalraLio
             this.cmbSelectType.TabIndex = 22;
             this.cmbSelectType.SelectedIndexChanged += new EventHandler(this.comboBoxFileType_SelectedIndexChanged);
             // 
-            // lbl
+            // lblVersion
             // 
-            this.lbl.AutoSize = true;
-            this.lbl.BackColor = Color.Transparent;
-            this.lbl.Font = new Font("Segoe UI", 10.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.lbl.ForeColor = Color.Teal;
-            this.lbl.Location = new Point(12, 455);
-            this.lbl.Name = "lbl";
-            this.lbl.Size = new Size(97, 17);
-            this.lbl.TabIndex = 29;
-            this.lbl.Text = "[Version :";
+            this.lblVersion.AutoSize = true;
+            this.lblVersion.BackColor = Color.Transparent;
+            this.lblVersion.Font = new Font("Segoe UI", 10.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.lblVersion.ForeColor = Color.Teal;
+            this.lblVersion.Location = new Point(12, 455);
+            this.lblVersion.Name = "lblVersion";
+            this.lblVersion.Size = new Size(97, 17);
+            this.lblVersion.TabIndex = 29;
+            this.lblVersion.Text = "[Version :";
             // 
             // chksplitpst
             // 
@@ -529,7 +529,7 @@ namespace TalraLio
             this.BackgroundImage = ((Image)(resources.GetObject("$this.BackgroundImage")));
             this.ClientSize = new Size(570, 509);
             this.Controls.Add(this.groupChksplitpst);
-            this.Controls.Add(this.lbl);
+            this.Controls.Add(this.lblVersion);
             this.Controls.Add(this.cmbSelectType);
             this.Controls.Add(this.lblProgress);
             this.Controls.Add(this.progbarSaveAt);
@@ -550,7 +550,7 @@ namespace TalraLio
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Save Options";
-            this.Load += new EventHandler(this.Form1_Load);
+            this.Load += new EventHandler(this.SaveostpstOptions_Load);
             ((ISupportInitialize)(this.listFileProgress)).EndInit();
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
@@ -560,11 +560,11 @@ namespace TalraLio
             this.PerformLayout();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void SaveostpstOptions_Load(object sender, EventArgs e)
         {
             // The stop flag is cleared when the form loads, since a stopped run ends by closing
             // the form.
-            checkExistAllFolder = false;
+            stopSaving = false;
 
             // The split group starts disabled. Setting SelectedIndex on the next lines fires
             // comboBoxFileType_SelectedIndexChanged, and that handler enables the group again
@@ -577,7 +577,7 @@ namespace TalraLio
 
             // The version label gets the edition name appended, for example "[Version : Pro
             // Pack]".
-            lbl.Text = lbl.Text + " " + SoftwareAs + "]";
+            lblVersion.Text = lblVersion.Text + " " + SoftwareAs + "]";
             // The first size entry, "0.5", is the default split size.
             umfilepstsize.SelectedIndex = 0;
         }
@@ -592,7 +592,7 @@ namespace TalraLio
                 // Pressing Stop does not close the form directly. It sets a flag that the worker
                 // checks between messages and folders. When the worker finishes, it closes the
                 // form itself and skips the completion message box.
-                checkExistAllFolder = true;
+                stopSaving = true;
                 return;
             }
             this.Close();
@@ -1904,7 +1904,7 @@ namespace TalraLio
                         // The source file is opened read-only for one source entry and disposed at
                         // the end of the using block. Folder lookups below resolve the stored
                         // entry ids against this instance.
-                        using (PstPath = PersonalStorage.FromFile(SourceOSTPath))
+                        using (SourcePst = PersonalStorage.FromFile(SourceOSTPath))
                         {
                             if (saveAsOption == "Export only selected folder in PST")
                             {
@@ -1921,7 +1921,7 @@ namespace TalraLio
                                             // The folder is found again by entry id in the freshly
                                             // opened source store, rather than by using the
                                             // folderInfo object held in the list.
-                                            FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
+                                            FolderInfo folderinfo = SourcePst.GetFolderById(item.folderInfo.EntryId);
 
                                             // The order of these two calls matters. The first call
                                             // creates any missing segments with a container class
@@ -2085,7 +2085,7 @@ namespace TalraLio
                                                             // has been handled. It breaks the inner loop, and
                                                             // the outer folder loop checks the same flag again
                                                             // to stop before the next folder.
-                                                            if (checkExistAllFolder == true)
+                                                            if (stopSaving == true)
                                                             {
                                                                 break;
                                                             }
@@ -2109,7 +2109,7 @@ namespace TalraLio
                                         }
                                     }
 
-                                    if (checkExistAllFolder == true)
+                                    if (stopSaving == true)
                                     {
                                         break;
                                     }
@@ -2123,7 +2123,7 @@ namespace TalraLio
                                     {
                                         try
                                         {
-                                            FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
+                                            FolderInfo folderinfo = SourcePst.GetFolderById(item.folderInfo.EntryId);
 
                                             var destinationPath = destinationFolder + @"\" + DestinationStoreName + @"\" + getFolderPath(folderinfo.RetrieveFullPath().ToString());
 
@@ -2196,7 +2196,7 @@ namespace TalraLio
 
                                                         try
                                                         {
-                                                            MapiMessage msg = PstPath.ExtractMessage(msginfo);
+                                                            MapiMessage msg = SourcePst.ExtractMessage(msginfo);
 
                                                             // Remove Invalid Chars
                                                             string destfilename = getValidFileName(msg.Subject);
@@ -2252,7 +2252,7 @@ namespace TalraLio
                                                         {
                                                         }
 
-                                                        if (checkExistAllFolder == true)
+                                                        if (stopSaving == true)
                                                         {
                                                             break;
                                                         }
@@ -2268,7 +2268,7 @@ namespace TalraLio
                                         }
                                     }
 
-                                    if (checkExistAllFolder == true)
+                                    if (stopSaving == true)
                                     {
                                         break;
                                     }
@@ -2282,7 +2282,7 @@ namespace TalraLio
                                     {
                                         try
                                         {
-                                            FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
+                                            FolderInfo folderinfo = SourcePst.GetFolderById(item.folderInfo.EntryId);
 
                                             var destinationPath = destinationFolder + @"\" + DestinationStoreName + @"\" + getFolderPath(folderinfo.RetrieveFullPath().ToString());
 
@@ -2347,7 +2347,7 @@ namespace TalraLio
 
                                                         try
                                                         {
-                                                            MapiMessage msg = PstPath.ExtractMessage(msginfo);
+                                                            MapiMessage msg = SourcePst.ExtractMessage(msginfo);
 
                                                             // Non-mail items are skipped in EML output, but they
                                                             // still advance the counter and the progress bar.
@@ -2365,7 +2365,7 @@ namespace TalraLio
                                                         {
                                                         }
 
-                                                        if (checkExistAllFolder == true)
+                                                        if (stopSaving == true)
                                                         {
                                                             break;
                                                         }
@@ -2381,7 +2381,7 @@ namespace TalraLio
                                         }
                                     }
 
-                                    if (checkExistAllFolder == true)
+                                    if (stopSaving == true)
                                     {
                                         break;
                                     }
@@ -2395,7 +2395,7 @@ namespace TalraLio
                                     {
                                         try
                                         {
-                                            FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
+                                            FolderInfo folderinfo = SourcePst.GetFolderById(item.folderInfo.EntryId);
 
                                             var destinationPath = destinationFolder + @"\" + DestinationStoreName + @"\" + getFolderPath(folderinfo.RetrieveFullPath().ToString());
                                             // Colons are removed after the chosen folder only, so a drive letter keeps its colon.
@@ -2473,7 +2473,7 @@ namespace TalraLio
 
                                                             try
                                                             {
-                                                                MapiMessage msg = PstPath.ExtractMessage(msginfo);
+                                                                MapiMessage msg = SourcePst.ExtractMessage(msginfo);
 
                                                                 if (isMailClass(msg.MessageClass))
                                                                 {
@@ -2516,7 +2516,7 @@ namespace TalraLio
                                                             {
                                                             }
 
-                                                            if (checkExistAllFolder == true)
+                                                            if (stopSaving == true)
                                                             {
                                                                 break;
                                                             }
@@ -2538,7 +2538,7 @@ namespace TalraLio
                                         }
                                     }
 
-                                    if (checkExistAllFolder == true)
+                                    if (stopSaving == true)
                                     {
                                         break;
                                     }
@@ -2552,7 +2552,7 @@ namespace TalraLio
                                     {
                                         try
                                         {
-                                            FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
+                                            FolderInfo folderinfo = SourcePst.GetFolderById(item.folderInfo.EntryId);
 
                                             var destinationPath = destinationFolder + @"\" + DestinationStoreName + @"\" + getFolderPath(folderinfo.RetrieveFullPath().ToString());
 
@@ -2617,7 +2617,7 @@ namespace TalraLio
 
                                                         try
                                                         {
-                                                            MapiMessage msg = PstPath.ExtractMessage(msginfo);
+                                                            MapiMessage msg = SourcePst.ExtractMessage(msginfo);
 
                                                             if (isMailClass(msg.MessageClass))
                                                             {
@@ -2632,7 +2632,7 @@ namespace TalraLio
                                                         {
                                                         }
 
-                                                        if (checkExistAllFolder == true)
+                                                        if (stopSaving == true)
                                                         {
                                                             break;
                                                         }
@@ -2648,7 +2648,7 @@ namespace TalraLio
                                         }
                                     }
 
-                                    if (checkExistAllFolder == true)
+                                    if (stopSaving == true)
                                     {
                                         break;
                                     }
@@ -2662,7 +2662,7 @@ namespace TalraLio
                                     {
                                         try
                                         {
-                                            FolderInfo folderinfo = PstPath.GetFolderById(item.folderInfo.EntryId);
+                                            FolderInfo folderinfo = SourcePst.GetFolderById(item.folderInfo.EntryId);
 
                                             var destinationPath = destinationFolder + @"\" + DestinationStoreName + @"\" + getFolderPath(folderinfo.RetrieveFullPath().ToString());
 
@@ -2727,7 +2727,7 @@ namespace TalraLio
 
                                                         try
                                                         {
-                                                            MapiMessage msg = PstPath.ExtractMessage(msginfo);
+                                                            MapiMessage msg = SourcePst.ExtractMessage(msginfo);
 
                                                             if (isMailClass(msg.MessageClass))
                                                             {
@@ -2742,7 +2742,7 @@ namespace TalraLio
                                                         {
                                                         }
 
-                                                        if (checkExistAllFolder == true)
+                                                        if (stopSaving == true)
                                                         {
                                                             break;
                                                         }
@@ -2758,7 +2758,7 @@ namespace TalraLio
                                         }
                                     }
 
-                                    if (checkExistAllFolder == true)
+                                    if (stopSaving == true)
                                     {
                                         break;
                                     }
@@ -2781,7 +2781,7 @@ namespace TalraLio
                 }
 
                 // A stop request also ends the run before the next source file.
-                if (checkExistAllFolder == true)
+                if (stopSaving == true)
                 {
                     break;
                 }
@@ -2813,7 +2813,7 @@ namespace TalraLio
 
             // A stop request ends with the form being closed on the UI thread. The return prevents
             // the completion message from appearing after a cancelled run.
-            if (checkExistAllFolder == true)
+            if (stopSaving == true)
             {
                 if (progbarSaveAt.InvokeRequired)
                 {
